@@ -1,0 +1,14 @@
+using Android.Runtime;
+using Android.OS;
+using Android.Content;
+
+namespace Com.Google.Android.Apps.Dashclock.Api
+{
+    public interface IDashClockDataProvider : IInterface, Android.Runtime.IJavaObject
+    {
+
+        JavaList GetVisibleExtensionData();
+
+        void UpdateExtensions();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DreamClock.Data
+{		
+	public interface IOptionTypeValueEditorAttribute : Attributes.IValueEditorAttribute
+	{
+		OptionType Type { get; }	
+	}
+}

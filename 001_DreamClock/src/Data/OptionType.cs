@@ -1,0 +1,11 @@
+namespace DreamClock.Data
+{
+	public enum OptionType
+	{
+		None,
+		Animation,
+		Color,
+		Size,
+		Shape,		
+	}
+}

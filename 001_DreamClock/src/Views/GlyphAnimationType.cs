@@ -1,0 +1,9 @@
+namespace DreamClock.Views
+{
+	public enum GlyphAnimationType
+	{		
+		None,		
+		Fade,		
+		Morph,		
+	}
+}

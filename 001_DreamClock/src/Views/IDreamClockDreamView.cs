@@ -1,0 +1,8 @@
+namespace DreamClock.Views
+{
+	public interface IDreamClockDreamView
+	{
+		void SetShowWallpaper (bool show);
+		void SetAnimate (bool animate);
+	}
+}

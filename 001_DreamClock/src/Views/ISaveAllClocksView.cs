@@ -1,0 +1,10 @@
+using System;
+
+namespace DreamClock.Views
+{
+	public interface ISaveAllClocksView
+	{
+		event EventHandler SaveAllClocksActivated;			
+		void OnSaveAllComplete ();		
+	}
+}
