@@ -159,6 +159,5 @@ namespace Com.Pelvelia.Holocolorpicker
 					JNIEnv.CallNonvirtualVoidMethod  (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setOpacity", "(I)V"), new JValue (value));
 			}
 		}
-
 	}
 }

@@ -102,6 +102,5 @@ namespace Com.Pelvelia.Holocolorpicker
 					JniHandleOwnership.TransferLocalRef);
 			JNIEnv.FinishCreateInstance (Handle, class_ref, id_ctor_Landroid_content_Context_Landroid_util_AttributeSet_I, new JValue (p0), new JValue (p1), new JValue (p2));
 		}
-
 	}
 }
