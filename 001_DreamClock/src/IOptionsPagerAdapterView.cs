@@ -5,7 +5,7 @@ using DreamClock.Views;
 
 namespace DreamClock
 {
-	public interface IOptionsPagerAdapterView : IDreamClockConfigView
+	public interface IOptionsPagerAdapterView : IDreamClockConfigView, SeekBar.IOnSeekBarChangeListener
 	{
 		int SeekBarMax { get; }
 		int SeekBarMin { get; }

@@ -1,5 +1,7 @@
 #pragma warning disable 1591
 
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("DreamClock.Resource", IsApplication=true)]
+
 namespace DreamClock {
 	
 	
@@ -37,6 +39,9 @@ namespace DreamClock {
 			
 			// aapt resource value: 0x7f090000
 			public const int clock_choices = 2131296256;
+			
+			// aapt resource value: 0x7f090002
+			public const int clock_names = 2131296258;
 			
 			// aapt resource value: 0x7f090001
 			public const int global_options = 2131296257;
@@ -119,6 +124,9 @@ namespace DreamClock {
 			
 			// aapt resource value: 0x7f010015
 			public const int displaySeconds = 2130771989;
+			
+			// aapt resource value: 0x7f01001c
+			public const int fixedLayoutResource = 2130771996;
 			
 			// aapt resource value: 0x7f010018
 			public const int hourCellSize = 2130771992;
@@ -206,6 +214,9 @@ namespace DreamClock {
 			// aapt resource value: 0x7f060006
 			public const int bar_thickness = 2131099654;
 			
+			// aapt resource value: 0x7f060018
+			public const int clock_container_slide_offset = 2131099672;
+			
 			// aapt resource value: 0x7f060014
 			public const int clock_container_y_offset = 2131099668;
 			
@@ -251,6 +262,9 @@ namespace DreamClock {
 			// aapt resource value: 0x7f06000e
 			public const int fontSizeXLarge = 2131099662;
 			
+			// aapt resource value: 0x7f060019
+			public const int large_text_size = 2131099673;
+			
 			// aapt resource value: 0x7f060010
 			public const int max_cell_size = 2131099664;
 			
@@ -265,6 +279,12 @@ namespace DreamClock {
 			
 			// aapt resource value: 0x7f060013
 			public const int option_pager_height = 2131099667;
+			
+			// aapt resource value: 0x7f06001a
+			public const int small_text_size = 2131099674;
+			
+			// aapt resource value: 0x7f06001b
+			public const int top_card_padding = 2131099675;
 			
 			static Dimension() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -327,6 +347,12 @@ namespace DreamClock {
 			// aapt resource value: 0x7f020010
 			public const int ic_action_home_grey = 2130837520;
 			
+			// aapt resource value: 0x7f02002a
+			public const int ic_action_home_video = 2130837546;
+			
+			// aapt resource value: 0x7f02002b
+			public const int ic_action_lock_closed = 2130837547;
+			
 			// aapt resource value: 0x7f020011
 			public const int ic_action_lock_closed_grey = 2130837521;
 			
@@ -342,6 +368,9 @@ namespace DreamClock {
 			// aapt resource value: 0x7f020015
 			public const int ic_action_picture = 2130837525;
 			
+			// aapt resource value: 0x7f02002c
+			public const int ic_action_preview_video = 2130837548;
+			
 			// aapt resource value: 0x7f020016
 			public const int ic_action_save = 2130837526;
 			
@@ -350,6 +379,39 @@ namespace DreamClock {
 			
 			// aapt resource value: 0x7f020018
 			public const int ic_action_wizard = 2130837528;
+			
+			// aapt resource value: 0x7f02002d
+			public const int ic_digit_circle = 2130837549;
+			
+			// aapt resource value: 0x7f02002e
+			public const int ic_digit_circle_filled = 2130837550;
+			
+			// aapt resource value: 0x7f02002f
+			public const int ic_digit_circle_gradient_up = 2130837551;
+			
+			// aapt resource value: 0x7f020030
+			public const int ic_digit_diamond_filled = 2130837552;
+			
+			// aapt resource value: 0x7f020031
+			public const int ic_digit_diamond_gradient_up = 2130837553;
+			
+			// aapt resource value: 0x7f020032
+			public const int ic_digit_rounded_square = 2130837554;
+			
+			// aapt resource value: 0x7f020033
+			public const int ic_digit_rounded_square_filled = 2130837555;
+			
+			// aapt resource value: 0x7f020034
+			public const int ic_digit_rounded_square_gradient_up = 2130837556;
+			
+			// aapt resource value: 0x7f020035
+			public const int ic_digit_square = 2130837557;
+			
+			// aapt resource value: 0x7f020036
+			public const int ic_digit_square_filled = 2130837558;
+			
+			// aapt resource value: 0x7f020037
+			public const int ic_digit_square_gradient_up = 2130837559;
 			
 			// aapt resource value: 0x7f020019
 			public const int ic_launcher = 2130837529;
@@ -424,6 +486,12 @@ namespace DreamClock {
 			// aapt resource value: 0x7f0c0015
 			public const int auto_dream_color = 2131492885;
 			
+			// aapt resource value: 0x7f0c0037
+			public const int body_tall = 2131492919;
+			
+			// aapt resource value: 0x7f0c0038
+			public const int choose_background_button = 2131492920;
+			
 			// aapt resource value: 0x7f0c0017
 			public const int choose_wallpaper = 2131492887;
 			
@@ -445,8 +513,14 @@ namespace DreamClock {
 			// aapt resource value: 0x7f0c0010
 			public const int clock_options = 2131492880;
 			
+			// aapt resource value: 0x7f0c0039
+			public const int clock_options_button = 2131492921;
+			
 			// aapt resource value: 0x7f0c000f
 			public const int clock_options_button_text = 2131492879;
+			
+			// aapt resource value: 0x7f0c003a
+			public const int clock_widget = 2131492922;
 			
 			// aapt resource value: 0x7f0c0003
 			public const int color_picker = 2131492867;
@@ -457,6 +531,18 @@ namespace DreamClock {
 			// aapt resource value: 0x7f0c0001
 			public const int colorpicker_container = 2131492865;
 			
+			// aapt resource value: 0x7f0c003b
+			public const int colorPickerLayout = 2131492923;
+			
+			// aapt resource value: 0x7f0c003c
+			public const int compute_auto_clock_colors = 2131492924;
+			
+			// aapt resource value: 0x7f0c003d
+			public const int container = 2131492925;
+			
+			// aapt resource value: 0x7f0c003e
+			public const int dashclock_data = 2131492926;
+			
 			// aapt resource value: 0x7f0c0027
 			public const int dashclock_data_list = 2131492903;
 			
@@ -466,11 +552,17 @@ namespace DreamClock {
 			// aapt resource value: 0x7f0c001d
 			public const int daydream_clock = 2131492893;
 			
+			// aapt resource value: 0x7f0c003f
+			public const int daydream_dream_clock = 2131492927;
+			
 			// aapt resource value: 0x7f0c0028
 			public const int dream_clock = 2131492904;
 			
 			// aapt resource value: 0x7f0c0012
 			public const int dream_options = 2131492882;
+			
+			// aapt resource value: 0x7f0c0040
+			public const int dream_options_button = 2131492928;
 			
 			// aapt resource value: 0x7f0c0011
 			public const int dream_options_button_text = 2131492881;
@@ -496,6 +588,9 @@ namespace DreamClock {
 			// aapt resource value: 0x7f0c000b
 			public const int help = 2131492875;
 			
+			// aapt resource value: 0x7f0c0041
+			public const int help_button = 2131492929;
+			
 			// aapt resource value: 0x7f0c001b
 			public const int homescreen_clock = 2131492891;
 			
@@ -517,6 +612,9 @@ namespace DreamClock {
 			// aapt resource value: 0x7f0c0005
 			public const int opacity_bar = 2131492869;
 			
+			// aapt resource value: 0x7f0c0042
+			public const int opacitybar = 2131492930;
+			
 			// aapt resource value: 0x7f0c0034
 			public const int option_page_tab_strip = 2131492916;
 			
@@ -526,11 +624,23 @@ namespace DreamClock {
 			// aapt resource value: 0x7f0c000c
 			public const int options_buttons_container = 2131492876;
 			
+			// aapt resource value: 0x7f0c0043
+			public const int options_list = 2131492931;
+			
+			// aapt resource value: 0x7f0c0044
+			public const int picker = 2131492932;
+			
 			// aapt resource value: 0x7f0c0023
 			public const int primary_text = 2131492899;
 			
 			// aapt resource value: 0x7f0c002e
 			public const int progress = 2131492910;
+			
+			// aapt resource value: 0x7f0c0045
+			public const int progress_bar = 2131492933;
+			
+			// aapt resource value: 0x7f0c0046
+			public const int reset = 2131492934;
 			
 			// aapt resource value: 0x7f0c0021
 			public const int root = 2131492897;
@@ -540,6 +650,9 @@ namespace DreamClock {
 			
 			// aapt resource value: 0x7f0c0006
 			public const int save_and_add = 2131492870;
+			
+			// aapt resource value: 0x7f0c0047
+			public const int save_button = 2131492935;
 			
 			// aapt resource value: 0x7f0c0018
 			public const int save_button_text = 2131492888;
@@ -556,26 +669,62 @@ namespace DreamClock {
 			// aapt resource value: 0x7f0c002a
 			public const int selected_background = 2131492906;
 			
+			// aapt resource value: 0x7f0c0048
+			public const int selectionView = 2131492936;
+			
 			// aapt resource value: 0x7f0c0032
 			public const int shape = 2131492914;
+			
+			// aapt resource value: 0x7f0c0049
+			public const int shapeImage = 2131492937;
+			
+			// aapt resource value: 0x7f0c004a
+			public const int size_layout = 2131492938;
+			
+			// aapt resource value: 0x7f0c004b
+			public const int size_seek_bar = 2131492939;
 			
 			// aapt resource value: 0x7f0c0007
 			public const int spinner_switcher = 2131492871;
 			
+			// aapt resource value: 0x7f0c004c
+			public const int status = 2131492940;
+			
 			// aapt resource value: 0x7f0c000e
 			public const int style_options = 2131492878;
+			
+			// aapt resource value: 0x7f0c004d
+			public const int style_options_button = 2131492941;
 			
 			// aapt resource value: 0x7f0c000d
 			public const int style_options_button_text = 2131492877;
 			
+			// aapt resource value: 0x7f0c004e
+			public const int subheader = 2131492942;
+			
+			// aapt resource value: 0x7f0c004f
+			public const int subheader_clock = 2131492943;
+			
+			// aapt resource value: 0x7f0c0050
+			public const int subheader_clock_spinner = 2131492944;
+			
+			// aapt resource value: 0x7f0c0051
+			public const int subheader_view_switcher = 2131492945;
+			
 			// aapt resource value: 0x7f0c0004
 			public const int sv_bar = 2131492868;
+			
+			// aapt resource value: 0x7f0c0052
+			public const int svbar = 2131492946;
 			
 			// aapt resource value: 0x7f0c0000
 			public const int text = 2131492864;
 			
 			// aapt resource value: 0x7f0c0026
 			public const int time_container = 2131492902;
+			
+			// aapt resource value: 0x7f0c0053
+			public const int tv_design_view = 2131492947;
 			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -593,14 +742,23 @@ namespace DreamClock {
 			// aapt resource value: 0x7f030001
 			public const int clock_spinner_item = 2130903041;
 			
+			// aapt resource value: 0x7f03001a
+			public const int clock_video_spinner_item = 2130903066;
+			
 			// aapt resource value: 0x7f030002
 			public const int colorpicker = 2130903042;
+			
+			// aapt resource value: 0x7f03001b
+			public const int colorPickerLayout = 2130903067;
 			
 			// aapt resource value: 0x7f030003
 			public const int configurator = 2130903043;
 			
 			// aapt resource value: 0x7f030004
 			public const int configurator_clock_options = 2130903044;
+			
+			// aapt resource value: 0x7f03001c
+			public const int configurator_layout_holo = 2130903068;
 			
 			// aapt resource value: 0x7f030005
 			public const int dashclock_item_large = 2130903045;
@@ -611,8 +769,14 @@ namespace DreamClock {
 			// aapt resource value: 0x7f030007
 			public const int dashclock_item_small = 2130903047;
 			
+			// aapt resource value: 0x7f03001d
+			public const int design_adapter_view = 2130903069;
+			
 			// aapt resource value: 0x7f030008
 			public const int dream_clock = 2130903048;
+			
+			// aapt resource value: 0x7f03001e
+			public const int dream_clock_appwidget_clock_only = 2130903070;
 			
 			// aapt resource value: 0x7f030009
 			public const int dream_clock_dream = 2130903049;
@@ -629,6 +793,15 @@ namespace DreamClock {
 			// aapt resource value: 0x7f03000d
 			public const int dream_clock_widget_dc_large = 2130903053;
 			
+			// aapt resource value: 0x7f03001f
+			public const int dream_clock_with_dashclock_clock_bottom = 2130903071;
+			
+			// aapt resource value: 0x7f030020
+			public const int dream_clock_with_dashclock_clock_left = 2130903072;
+			
+			// aapt resource value: 0x7f030021
+			public const int fragment_dream_clock_preview = 2130903073;
+			
 			// aapt resource value: 0x7f03000e
 			public const int global_option = 2130903054;
 			
@@ -637,6 +810,18 @@ namespace DreamClock {
 			
 			// aapt resource value: 0x7f030010
 			public const int grid_view = 2130903056;
+			
+			// aapt resource value: 0x7f030022
+			public const int layout_selectable_fixed_matrix = 2130903074;
+			
+			// aapt resource value: 0x7f030023
+			public const int list_item_dashclock_extension = 2130903075;
+			
+			// aapt resource value: 0x7f030024
+			public const int list_item_dashclock_extension_list = 2130903076;
+			
+			// aapt resource value: 0x7f030025
+			public const int list_item_dashclock_extension_viewflipper = 2130903077;
 			
 			// aapt resource value: 0x7f030011
 			public const int list_view = 2130903057;
@@ -647,8 +832,23 @@ namespace DreamClock {
 			// aapt resource value: 0x7f030013
 			public const int main_container = 2130903059;
 			
+			// aapt resource value: 0x7f030026
+			public const int multiOptionLayout = 2130903078;
+			
+			// aapt resource value: 0x7f030027
+			public const int option_card_list_item = 2130903079;
+			
+			// aapt resource value: 0x7f030028
+			public const int options_card_layout = 2130903080;
+			
+			// aapt resource value: 0x7f030029
+			public const int progress_overlay = 2130903081;
+			
 			// aapt resource value: 0x7f030014
 			public const int seekbar = 2130903060;
+			
+			// aapt resource value: 0x7f03002a
+			public const int SeekBarLayout = 2130903082;
 			
 			// aapt resource value: 0x7f030015
 			public const int selectable_date_digit = 2130903061;
@@ -664,6 +864,21 @@ namespace DreamClock {
 			
 			// aapt resource value: 0x7f030019
 			public const int style_options_pager = 2130903065;
+			
+			// aapt resource value: 0x7f03002b
+			public const int subheader_spinner_item = 2130903083;
+			
+			// aapt resource value: 0x7f03002c
+			public const int toggle_row_item = 2130903084;
+			
+			// aapt resource value: 0x7f03002d
+			public const int view_pager_fixed_height = 2130903085;
+			
+			// aapt resource value: 0x7f03002e
+			public const int widget_dashclock_item_tall = 2130903086;
+			
+			// aapt resource value: 0x7f03002f
+			public const int widget_dream_clock = 2130903087;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -694,6 +909,9 @@ namespace DreamClock {
 			// aapt resource value: 0x7f08001d
 			public const int action_select_all = 2131230749;
 			
+			// aapt resource value: 0x7f080032
+			public const int alert_daydream_preview = 2131230770;
+			
 			// aapt resource value: 0x7f08001e
 			public const int animation_fade = 2131230750;
 			
@@ -718,6 +936,15 @@ namespace DreamClock {
 			// aapt resource value: 0x7f08002f
 			public const int auto_help = 2131230767;
 			
+			// aapt resource value: 0x7f080033
+			public const int cancel = 2131230771;
+			
+			// aapt resource value: 0x7f080034
+			public const int cannot_display_live_wallpaper = 2131230772;
+			
+			// aapt resource value: 0x7f080035
+			public const int choose_background_app_chooser_dialog_header = 2131230773;
+			
 			// aapt resource value: 0x7f080007
 			public const int choose_wallpaper = 2131230727;
 			
@@ -726,6 +953,12 @@ namespace DreamClock {
 			
 			// aapt resource value: 0x7f080013
 			public const int clock_saved = 2131230739;
+			
+			// aapt resource value: 0x7f080036
+			public const int could_not_connect_widget_message = 2131230774;
+			
+			// aapt resource value: 0x7f080037
+			public const int could_not_determine_wallpaper_colors = 2131230775;
 			
 			// aapt resource value: 0x7f080025
 			public const int dashclock_bind_error = 2131230757;
@@ -760,6 +993,9 @@ namespace DreamClock {
 			// aapt resource value: 0x7f080009
 			public const int dream_options = 2131230729;
 			
+			// aapt resource value: 0x7f080038
+			public const int emoji_upsell = 2131230776;
+			
 			// aapt resource value: 0x7f08002a
 			public const int emoji_upsell_error_no_products = 2131230762;
 			
@@ -778,11 +1014,35 @@ namespace DreamClock {
 			// aapt resource value: 0x7f080026
 			public const int emoji_upsell_title = 2131230758;
 			
+			// aapt resource value: 0x7f080039
+			public const int error_emojipack_details = 2131230777;
+			
 			// aapt resource value: 0x7f080023
 			public const int get_in_play = 2131230755;
 			
 			// aapt resource value: 0x7f080005
 			public const int global_options = 2131230725;
+			
+			// aapt resource value: 0x7f08003a
+			public const int glyph_animation_type_fade = 2131230778;
+			
+			// aapt resource value: 0x7f08003b
+			public const int glyph_animation_type_morph = 2131230779;
+			
+			// aapt resource value: 0x7f08003c
+			public const int glyph_animation_type_none = 2131230780;
+			
+			// aapt resource value: 0x7f08003d
+			public const int header_dash_clock = 2131230781;
+			
+			// aapt resource value: 0x7f08003e
+			public const int header_dash_clock_subtext = 2131230782;
+			
+			// aapt resource value: 0x7f08003f
+			public const int header_dream_options = 2131230783;
+			
+			// aapt resource value: 0x7f080040
+			public const int header_options = 2131230784;
 			
 			// aapt resource value: 0x7f08001b
 			public const int items_selected_title = 2131230747;
@@ -796,6 +1056,9 @@ namespace DreamClock {
 			// aapt resource value: 0x7f080024
 			public const int no_thanks = 2131230756;
 			
+			// aapt resource value: 0x7f080041
+			public const int not_right_now = 2131230785;
+			
 			// aapt resource value: 0x7f08000d
 			public const int notification_content_text = 2131230733;
 			
@@ -808,6 +1071,9 @@ namespace DreamClock {
 			// aapt resource value: 0x7f08000e
 			public const int notification_settings_warning = 2131230734;
 			
+			// aapt resource value: 0x7f080042
+			public const int play_store = 2131230786;
+			
 			// aapt resource value: 0x7f08001a
 			public const int reset = 2131230746;
 			
@@ -816,6 +1082,9 @@ namespace DreamClock {
 			
 			// aapt resource value: 0x7f080017
 			public const int save_and_add = 2131230743;
+			
+			// aapt resource value: 0x7f080043
+			public const int save_and_add_another = 2131230787;
 			
 			// aapt resource value: 0x7f080018
 			public const int save_and_exit = 2131230744;
@@ -828,6 +1097,9 @@ namespace DreamClock {
 			
 			// aapt resource value: 0x7f08002c
 			public const int style_help = 2131230764;
+			
+			// aapt resource value: 0x7f080044
+			public const int take_me_away = 2131230788;
 			
 			// aapt resource value: 0x7f080001
 			public const int time_options_hint = 2131230721;
@@ -1036,7 +1308,11 @@ namespace DreamClock {
 			public const int FixedMatrixView_rowCount = 2;
 			
 			public static int[] SelectableFixedMatrix = new int[] {
-					2130771995};
+					2130771995,
+					2130771996};
+			
+			// aapt resource value: 1
+			public const int SelectableFixedMatrix_fixedLayoutResource = 1;
 			
 			// aapt resource value: 0
 			public const int SelectableFixedMatrix_useLayout = 0;

@@ -23,7 +23,7 @@ namespace DreamClock.Activities
 			var args = new Bundle ();
 			args.PutString (MainActivity.FRAGMENT_ARG_MODEL_ID_KEY, DreamClockSettings.DAYDREAM_CLOCK_MODEL_ID);
 
-			if (this.Resources.Configuration.Orientation == Orientation.Landscape) {
+			if (this.Resources.Configuration.Orientation == Android.Content.Res.Orientation.Landscape) {
 				var fragment = new DreamPreviewFragment ();
 				fragment.Arguments = args;
 				return fragment;

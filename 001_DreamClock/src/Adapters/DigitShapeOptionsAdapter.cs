@@ -27,7 +27,7 @@ namespace DreamClock.Adapters
 			ImageView shape_image_view = row_view.FindViewById<ImageView> (image_view_id);
 			shape_image_view.SetImageDrawable (DreamClockUtil.GetDrawableForShape(activity, GetItem(position)));
 			bool enabled = true;
-			if (!DreamApplication.Instance.ClockSettings.HasPurchasedEmojiPack1 && ((int)GetItem (position)) > DreamClockModel.EMOJI_SHAPE_BASE) {
+			if (!DreamApplication.Instance.ClockSettings.HasPurchasedEmojiPack1 && ((int)GetItem (position)) >= DreamClockModel.EMOJI_SHAPE_BASE) {
 				shape_image_view.Alpha = 0.2f;
 				enabled = false;
 			} else {

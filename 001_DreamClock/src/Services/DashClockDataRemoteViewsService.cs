@@ -28,7 +28,7 @@ namespace DreamClock.Services
 				dashclock_service_conn.Connected -= OnDashClockServiceConnected;
 
 				var manager = AppWidgetManager.GetInstance (context);
-				manager.NotifyAppWidgetViewDataChanged (app_widget_id, Resource.Id.dashclock_list);
+				manager.NotifyAppWidgetViewDataChanged (app_widget_id, Resource.Id.dashclock_data);
 			}
 			
 			public ListRemoteViewsFactory (Context context, Intent intent)

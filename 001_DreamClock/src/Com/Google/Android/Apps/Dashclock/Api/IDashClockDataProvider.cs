@@ -4,7 +4,7 @@ using Android.Content;
 
 namespace Com.Google.Android.Apps.Dashclock.Api
 {
-    public interface IDashClockDataProvider : IInterface, Android.Runtime.IJavaObject
+    public interface IDashClockDataProvider : IInterface, global::Android.Runtime.IJavaObject
     {
 
         JavaList GetVisibleExtensionData();

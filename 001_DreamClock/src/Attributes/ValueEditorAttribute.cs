@@ -1,0 +1,9 @@
+namespace DreamClock.Attributes
+{
+	public class ValueEditorAttribute : AbstractValueEditorAttribute
+	{
+		public ValueEditorAttribute (string name) : base (name)
+		{
+		}
+	}
+}
