@@ -158,6 +158,7 @@ namespace StandIn
 		{
 			data_dir = dataDir ?? System.IO.Path.Combine (System.IO.Path.GetTempPath (), "standin-device-" + Guid.NewGuid ().ToString ("N"));
 			Directory.CreateDirectory (data_dir);
+			Looper.MainLooper.Clear ();
 			current = this;
 		}
 
@@ -645,12 +646,15 @@ namespace StandIn
 						yield return child;
 		}
 
-		static bool Shown (View v)
+		static bool Shown (View view)
 		{
-			for (; v != null; v = v.Parent as View)
+			float x = 0;
+			for (var v = view; v != null; v = v.Parent as View) {
 				if (v.Visibility != ViewStates.Visible)
 					return false;
-			return true;
+				x += v.Left + v.TranslationX;
+			}
+			return x < Resources.App.DisplayMetrics.WidthPixels && x + view.Width > 0;
 		}
 
 		public View Find (string idName)

@@ -40,6 +40,12 @@ namespace Android.OS
 			}
 		}
 
+		internal void Clear ()
+		{
+			lock (queue)
+				queue.Clear ();
+		}
+
 		internal void RunPending ()
 		{
 			long wait;

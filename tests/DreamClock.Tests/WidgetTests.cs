@@ -1,0 +1,122 @@
+using System.Collections.Generic;
+using System.Linq;
+using Android.Graphics;
+using Android.Views;
+using Android.Widget;
+using Com.Pelvelia.Holocolorpicker;
+using DreamClock.Local;
+using Xunit;
+
+namespace DreamClock.Tests
+{
+	public class WidgetTests : PhoneTest
+	{
+		int AddSavedWidget (bool home, int width = 294, int height = 110)
+		{
+			var id = device.AddWidget (home, width, height);
+			device.Tap ("save_button");
+			device.Wait (300);
+			return id;
+		}
+
+		[Fact]
+		public void Job16_AddingAWidgetRunsItsConfiguratorAndLeavingUnsavedCancelsIt ()
+		{
+			var id = device.AddWidget (true);
+			Assert.Equal (ViewStates.Gone, device.Find ("choose_background_button").Visibility);
+			device.Tap ("save_button");
+			Assert.Null (device.TopActivity);
+			device.Wait (300);
+			var file = System.IO.Path.Combine (data_dir, "face.png");
+			device.WidgetImage (id, file);
+			var face = BitmapFactory.DecodeFile (file);
+			Assert.Contains (Enumerable.Range (0, face.Width), x => new Color (face.GetPixel (x, face.Height / 2)).A > 0);
+
+			var keyguard = device.AddWidget (false);
+			Assert.Equal (1, ((ViewFlipper) device.Find ("clock_flipper")).DisplayedChild);
+			device.Back ();
+			device.Wait (100);
+			Assert.Contains ("Widget not added: the clock was not saved.", device.Toasts);
+			Assert.Null (device.WidgetViews (keyguard));
+			Restart ();
+			Assert.Contains (keyguard, ((DreamClockSettings) DreamApplication.Instance.ClockSettings).CancelledWidgetIds);
+		}
+
+		[Fact]
+		public void Job17_TheFaceIsRedrawnEachSecondWhileTheScreenIsOn ()
+		{
+			var id = AddSavedWidget (true);
+			var first = device.WidgetViews (id);
+			device.Wait (1200);
+			Assert.NotSame (first, device.WidgetViews (id));
+			device.Screen (false);
+			device.Wait (200);
+			var off = device.WidgetViews (id);
+			device.Wait (1500);
+			Assert.Same (off, device.WidgetViews (id));
+			device.Screen (true);
+			device.Wait (200);
+			Assert.NotSame (off, device.WidgetViews (id));
+		}
+
+		[Fact]
+		public void Job18_AClickOpensTheConfiguratorOnTheWidgetsClock ()
+		{
+			var id = AddSavedWidget (false);
+			device.WidgetClick (id);
+			Assert.IsType<MainActivity> (device.TopActivity);
+			Assert.Equal (1, ((ViewFlipper) device.Find ("clock_flipper")).DisplayedChild);
+		}
+
+		[Fact]
+		public void Job19_DashClockRowsShowOnTheWidgetAndFollowNewData ()
+		{
+			device.InstallPackage ("net.nurik.roman.dashclock", typeof (Com.Google.Android.Apps.Dashclock.WidgetClickProxyActivity).Assembly);
+			DashClock.DashClockService.Publish ("Gmail", "3 new", "From Ann");
+			device.Start ();
+			device.Tap ("clock_options_button");
+			device.Item ("options_list", 5);
+			device.Tap ("save_button");
+			var id = AddSavedWidget (true, 294, 180);
+			Assert.Contains ("3 new", device.WidgetList (id));
+			device.WidgetRow (id, 0);
+			Assert.True (Said ("intent: android.intent.action.VIEW https://example.org/Gmail"));
+			DashClock.DashClockService.Publish ("Calendar", "Meeting", null);
+			device.Wait (200);
+			Assert.Contains ("Meeting", device.WidgetList (id));
+		}
+
+		[Fact]
+		public void Job20_TheDaydreamShowsItsClockOverTheWallpaperDrifting ()
+		{
+			device.SetWallpaper (Wallpaper (Color.Navy, Color.Gold));
+			device.Start ("DreamSettingsActivity");
+			device.Tap ("dream_options_button");
+			device.Item ("options_list", 1);
+			device.Tap ("save_button");
+			device.Dream ();
+			var clock = Clock ("daydream_dream_clock");
+			Assert.IsType<Android.Graphics.Drawables.BitmapDrawable> (((View) clock.Parent).Background);
+			float x = clock.X, y = clock.Y;
+			device.Wait (10300);
+			Assert.True (clock.X != x || clock.Y != y);
+		}
+
+		[Fact]
+		public void Job24_TheColourPickerLibraryKeepsItsColourAndTellsEachChange ()
+		{
+			var context = Android.App.Application.Context;
+			var picker = new ColorPicker (context);
+			var opacity = new OpacityBar (context);
+			var heard = new List<int> ();
+			picker.ColorChanged += (sender, e) => heard.Add (e.P0);
+			picker.AddOpacityBar (opacity);
+			picker.AddSVBar (new SVBar (context));
+			picker.Color = Color.Blue.ToArgb ();
+			Assert.Equal (Color.Blue.ToArgb (), picker.Color);
+			opacity.Opacity = 128;
+			Assert.Equal (128, new Color (picker.Color).A);
+			Assert.Equal (new [] { Color.Blue.ToArgb (), picker.Color }, heard);
+		}
+	}
+}
