@@ -24,11 +24,12 @@ namespace DreamClock.Tests
 				string.Concat (d.GetMatrixView<DigitMatrixView> ().GlyphDefinition.Select (on => on ? '1' : '0')))));
 		}
 
+		// The clock ticks each second from its own start, so it may show up to a second or two behind.
 		static void AssertShowsNow (Widgets.DreamClock clock, string format)
 		{
-			var before = DateTime.Now.ToString (format);
+			var now = DateTime.Now;
 			var shown = Shown (clock);
-			Assert.Contains (shown, new [] { before, DateTime.Now.ToString (format) });
+			Assert.Contains (shown, Enumerable.Range (-2, 3).Select (s => now.AddSeconds (s).ToString (format)).Append (DateTime.Now.ToString (format)));
 		}
 
 		ViewPager Pager ()

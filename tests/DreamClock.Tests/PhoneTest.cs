@@ -34,10 +34,6 @@ namespace DreamClock.Tests
 		public virtual void Dispose ()
 		{
 			Xamarin.InAppBilling.StandInStore.Clear ();
-			try {
-				Directory.Delete (data_dir, true);
-			} catch (IOException) {
-			}
 			Assert.DoesNotContain (output, line => line.StartsWith ("error:"));
 		}
 

@@ -92,11 +92,8 @@ namespace Android.App
 
 	public class ActionBar : Java.Lang.Object
 	{
-		public bool IsShowing { get; private set; } = true;
-
 		public void Hide ()
 		{
-			IsShowing = false;
 		}
 	}
 

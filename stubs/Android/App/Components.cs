@@ -71,10 +71,6 @@ namespace Android.App
 
 	public class Application : Context
 	{
-		public Application ()
-		{
-		}
-
 		protected Application (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer)
 		{
 		}
@@ -115,17 +111,12 @@ namespace Android.App
 
 	public enum StartCommandResult
 	{
-		StickyCompatibility = 0,
 		Sticky = 1,
-		NotSticky = 2,
-		RedeliverIntent = 3,
 	}
 
 	[Flags]
 	public enum StartCommandFlags
 	{
-		Redelivery = 1,
-		Retry = 2,
 	}
 }
 
@@ -190,10 +181,8 @@ namespace Android.Content
 
 	public interface ISharedPreferences
 	{
-		bool Contains (string key);
 		string GetString (string key, string defValue);
 		bool GetBoolean (string key, bool defValue);
-		int GetInt (string key, int defValue);
 		ISharedPreferencesEditor Edit ();
 	}
 
@@ -201,10 +190,7 @@ namespace Android.Content
 	{
 		ISharedPreferencesEditor PutString (string key, string value);
 		ISharedPreferencesEditor PutBoolean (string key, bool value);
-		ISharedPreferencesEditor PutInt (string key, int value);
-		ISharedPreferencesEditor Remove (string key);
 		bool Commit ();
-		void Apply ();
 	}
 }
 
@@ -239,10 +225,6 @@ namespace Android.Content.PM
 
 		public class NameNotFoundException : Java.Lang.Exception
 		{
-			public NameNotFoundException ()
-			{
-			}
-
 			public NameNotFoundException (string name) : base (name)
 			{
 			}
@@ -257,23 +239,17 @@ namespace Android.Content.PM
 	{
 		Multiple = 0,
 		SingleTop = 1,
-		SingleTask = 2,
 		SingleInstance = 3,
 	}
 
 	[Flags]
 	public enum PackageInfoFlags
 	{
-		Activities = 1,
-		MetaData = 128,
 	}
 
 	[Flags]
 	public enum PackageContextFlags
 	{
-		IncludeCode = 1,
-		IgnoreSecurity = 2,
-		Restricted = 4,
 	}
 }
 

@@ -72,7 +72,7 @@ namespace Android.Content
 		public virtual Stream OpenFileOutput (string name, FileCreationMode mode)
 		{
 			string path = Device.Current.FilePath (name);
-			return mode.HasFlag (FileCreationMode.Append) ? new FileStream (path, FileMode.Append) : new Device.FileOutput (path);
+			return new Device.FileOutput (path);
 		}
 
 		public virtual Java.IO.File GetFileStreamPath (string name)

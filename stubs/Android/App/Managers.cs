@@ -15,7 +15,7 @@ namespace Android.App
 
 		public void Set (AlarmType type, long triggerAtMillis, PendingIntent operation)
 		{
-			long due = type == AlarmType.Rtc || type == AlarmType.RtcWakeup ? triggerAtMillis : Device.Now + triggerAtMillis - SystemClock.ElapsedRealtime ();
+			long due = type == AlarmType.Rtc ? triggerAtMillis : Device.Now + triggerAtMillis - SystemClock.ElapsedRealtime ();
 			lock (alarms) {
 				Cancel (operation);
 				alarms.Add (new KeyValuePair<long, PendingIntent> (due, operation));
@@ -31,15 +31,13 @@ namespace Android.App
 
 	public enum AlarmType
 	{
-		RtcWakeup = 0,
 		Rtc = 1,
-		ElapsedRealtimeWakeup = 2,
 		ElapsedRealtime = 3,
 	}
 
 	public sealed class PendingIntent : Java.Lang.Object
 	{
-		internal enum Kind { Activity, Service, Broadcast }
+		internal enum Kind { Activity, Service }
 
 		readonly Context context;
 		readonly Kind kind;
@@ -64,11 +62,6 @@ namespace Android.App
 			return new PendingIntent (context, Kind.Service, requestCode, intent);
 		}
 
-		public static PendingIntent GetBroadcast (Context context, int requestCode, Intent intent, PendingIntentFlags flags)
-		{
-			return new PendingIntent (context, Kind.Broadcast, requestCode, intent);
-		}
-
 		internal bool Same (PendingIntent other)
 		{
 			return other.kind == kind && other.request_code == request_code && other.intent.FilterEquals (intent);
@@ -86,10 +79,8 @@ namespace Android.App
 				i.FillIn (fillIn);
 			if (kind == Kind.Activity)
 				context.StartActivity (i);
-			else if (kind == Kind.Service)
-				context.StartService (i);
 			else
-				context.SendBroadcast (i);
+				context.StartService (i);
 		}
 
 		public override string ToString ()
@@ -102,8 +93,6 @@ namespace Android.App
 	public enum PendingIntentFlags
 	{
 		UpdateCurrent = 0x8000000,
-		CancelCurrent = 0x10000000,
-		NoCreate = 0x20000000,
 		OneShot = 0x40000000,
 	}
 

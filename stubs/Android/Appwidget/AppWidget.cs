@@ -78,15 +78,6 @@ namespace Android.Appwidget
 				if (ids != null)
 					OnUpdate (context, AppWidgetManager.GetInstance (context), ids);
 				break;
-			case AppWidgetManager.ActionAppwidgetDeleted:
-				OnDeleted (context, ids);
-				break;
-			case AppWidgetManager.ActionAppwidgetEnabled:
-				OnEnabled (context);
-				break;
-			case AppWidgetManager.ActionAppwidgetDisabled:
-				OnDisabled (context);
-				break;
 			}
 		}
 
@@ -95,18 +86,6 @@ namespace Android.Appwidget
 		}
 
 		public virtual void OnAppWidgetOptionsChanged (Context context, AppWidgetManager appWidgetManager, int appWidgetId, Bundle newOptions)
-		{
-		}
-
-		public virtual void OnDeleted (Context context, int [] appWidgetIds)
-		{
-		}
-
-		public virtual void OnEnabled (Context context)
-		{
-		}
-
-		public virtual void OnDisabled (Context context)
 		{
 		}
 	}

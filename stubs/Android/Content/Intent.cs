@@ -97,7 +97,6 @@ namespace Android.Content
 		}
 
 		public Intent PutExtra (string name, int value) => Put (name, value);
-		public Intent PutExtra (string name, string value) => Put (name, value);
 		public Intent PutExtra (string name, bool value) => Put (name, value);
 		public Intent PutExtra (string name, int [] value) => Put (name, value);
 
@@ -207,11 +206,6 @@ namespace Android.Content
 		{
 		}
 
-		public IntentFilter (string action)
-		{
-			AddAction (action);
-		}
-
 		public void AddAction (string action)
 		{
 			actions.Add (action);
@@ -268,10 +262,7 @@ namespace Android.Content
 	{
 		public DialogClickEventArgs (int which)
 		{
-			Which = which;
 		}
-
-		public int Which { get; }
 	}
 
 	[Flags]
@@ -283,7 +274,6 @@ namespace Android.Content
 
 	public enum IntentUriType
 	{
-		None = 0,
 		Scheme = 1,
 	}
 
@@ -298,6 +288,5 @@ namespace Android.Content
 	{
 		Private = 0,
 		WorldReadable = 1,
-		Append = 32,
 	}
 }

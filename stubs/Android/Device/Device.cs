@@ -93,10 +93,8 @@ namespace StandIn
 					return map.TryGetValue (key, out var v) && v is T t ? t : defValue;
 			}
 
-			public bool Contains (string key) => Get<object> (key, null) != null;
 			public string GetString (string key, string defValue) => Get (key, defValue);
 			public bool GetBoolean (string key, bool defValue) => Get (key, defValue);
-			public int GetInt (string key, int defValue) => Get (key, defValue);
 			public ISharedPreferencesEditor Edit () => new Editor (this);
 
 			sealed class Editor : Java.Lang.Object, ISharedPreferencesEditor
@@ -117,13 +115,6 @@ namespace StandIn
 
 				public ISharedPreferencesEditor PutString (string key, string value) => Edit (m => { if (value == null) m.Remove (key); else m [key] = value; });
 				public ISharedPreferencesEditor PutBoolean (string key, bool value) => Edit (m => m [key] = value);
-				public ISharedPreferencesEditor PutInt (string key, int value) => Edit (m => m [key] = value);
-				public ISharedPreferencesEditor Remove (string key) => Edit (m => m.Remove (key));
-
-				public void Apply ()
-				{
-					Commit ();
-				}
 
 				public bool Commit ()
 				{

@@ -53,11 +53,7 @@ namespace Android.Graphics
 		public override int GetHashCode () => argb;
 		public override string ToString () => string.Format ("Color [A={0}, R={1}, G={2}, B={3}]", A, R, G, B);
 		public static Color Argb (int alpha, int red, int green, int blue) => new Color (red, green, blue, alpha);
-		public static Color Rgb (int red, int green, int blue) => new Color (red, green, blue);
 		public static int GetAlphaComponent (int color) => (color >> 24) & 255;
-		public static int GetRedComponent (int color) => (color >> 16) & 255;
-		public static int GetGreenComponent (int color) => (color >> 8) & 255;
-		public static int GetBlueComponent (int color) => color & 255;
 
 		public float GetBrightness ()
 		{

@@ -8,7 +8,6 @@ namespace Android.Graphics.Drawables
 	public abstract class Drawable : Java.Lang.Object
 	{
 		Rect bounds = new Rect ();
-		int alpha = 255;
 
 		public Rect Bounds {
 			get => bounds;
@@ -27,13 +26,7 @@ namespace Android.Graphics.Drawables
 		public abstract void SetColorFilter (ColorFilter colorFilter);
 		public abstract int Opacity { get; }
 
-		public virtual int Alpha {
-			get => alpha;
-			set => SetAlpha (alpha = value);
-		}
-
 		public virtual void SetColorFilter (Color color, PorterDuff.Mode mode) => SetColorFilter (new PorterDuffColorFilter (color, mode));
-		public void ClearColorFilter () => SetColorFilter (null);
 		public virtual Drawable Mutate () => this;
 		public virtual int IntrinsicWidth => -1;
 		public virtual int IntrinsicHeight => -1;
@@ -142,7 +135,6 @@ namespace Android.Graphics.Drawables
 	{
 		internal Drawable drawable;
 		internal float degrees, pivot_x = .5f, pivot_y = .5f;
-		public Drawable Drawable => drawable;
 		public override int Opacity => -3;
 		public override int IntrinsicWidth => drawable.IntrinsicWidth;
 		public override int IntrinsicHeight => drawable.IntrinsicHeight;

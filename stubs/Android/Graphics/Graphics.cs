@@ -15,12 +15,9 @@ namespace Android.Graphics
 		public int Bottom { get; set; }
 
 		public Rect () { }
-		public Rect (int left, int top, int right, int bottom) => Set (left, top, right, bottom);
 		public void Set (int left, int top, int right, int bottom) => (Left, Top, Right, Bottom) = (left, top, right, bottom);
 		public int Width () => Right - Left;
 		public int Height () => Bottom - Top;
-		public int CenterX () => (Left + Right) / 2;
-		public int CenterY () => (Top + Bottom) / 2;
 		internal SKRect Sk => new SKRect (Left, Top, Right, Bottom);
 	}
 
@@ -31,7 +28,6 @@ namespace Android.Graphics
 		public float Right { get; set; }
 		public float Bottom { get; set; }
 
-		public RectF () { }
 		public RectF (float left, float top, float right, float bottom) => Set (left, top, right, bottom);
 		public void Set (float left, float top, float right, float bottom) => (Left, Top, Right, Bottom) = (left, top, right, bottom);
 		public float Width () => Right - Left;
@@ -43,12 +39,10 @@ namespace Android.Graphics
 
 	public class PorterDuff : Java.Lang.Object
 	{
-		public enum Mode { Clear, Src, Dst, SrcOver, DstOver, SrcIn, DstIn, SrcOut, DstOut, SrcAtop, DstAtop, Xor, Darken, Lighten, Multiply, Screen, Add, Overlay }
+		public enum Mode { Clear, SrcOver, SrcIn }
 
 		static readonly SKBlendMode [] blend = {
-			SKBlendMode.Clear, SKBlendMode.Src, SKBlendMode.Dst, SKBlendMode.SrcOver, SKBlendMode.DstOver, SKBlendMode.SrcIn,
-			SKBlendMode.DstIn, SKBlendMode.SrcOut, SKBlendMode.DstOut, SKBlendMode.SrcATop, SKBlendMode.DstATop, SKBlendMode.Xor,
-			SKBlendMode.Darken, SKBlendMode.Lighten, SKBlendMode.Modulate, SKBlendMode.Screen, SKBlendMode.Plus, SKBlendMode.Overlay
+			SKBlendMode.Clear, SKBlendMode.SrcOver, SKBlendMode.SrcIn
 		};
 		internal static SKBlendMode Sk (Mode mode) => blend [(int)mode];
 	}
@@ -65,32 +59,23 @@ namespace Android.Graphics
 
 	public class Shader : Java.Lang.Object
 	{
-		public enum TileMode { Clamp, Repeat, Mirror }
+		public enum TileMode { Clamp }
 
 		internal SKShader Sk;
 		internal static SKColor [] Colors (int [] colors) => colors.Select (c => new SKColor ((uint)c)).ToArray ();
-		internal static SKShaderTileMode Tile (TileMode mode) => mode == TileMode.Repeat ? SKShaderTileMode.Repeat : mode == TileMode.Mirror ? SKShaderTileMode.Mirror : SKShaderTileMode.Clamp;
+		internal static SKShaderTileMode Tile (TileMode mode) => SKShaderTileMode.Clamp;
 	}
 
 	public class LinearGradient : Shader
 	{
 		public LinearGradient (float x0, float y0, float x1, float y1, int [] colors, float [] positions, TileMode tile)
 			=> Sk = SKShader.CreateLinearGradient (new SKPoint (x0, y0), new SKPoint (x1, y1), Colors (colors), positions, Tile (tile));
-
-		public LinearGradient (float x0, float y0, float x1, float y1, Color color0, Color color1, TileMode tile)
-			: this (x0, y0, x1, y1, new [] { color0.ToArgb (), color1.ToArgb () }, null, tile) { }
 	}
 
 	public class SweepGradient : Shader
 	{
 		public SweepGradient (float cx, float cy, int [] colors, float [] positions)
 			=> Sk = SKShader.CreateSweepGradient (new SKPoint (cx, cy), Colors (colors), positions);
-	}
-
-	public class RadialGradient : Shader
-	{
-		public RadialGradient (float centerX, float centerY, float radius, int [] colors, float [] stops, TileMode tileMode)
-			=> Sk = SKShader.CreateRadialGradient (new SKPoint (centerX, centerY), radius, Colors (colors), stops, Tile (tileMode));
 	}
 
 	public sealed class Typeface : Java.Lang.Object
@@ -113,12 +98,12 @@ namespace Android.Graphics
 	}
 
 	[Flags]
-	public enum PaintFlags { AntiAlias = 1, FilterBitmap = 2, Dither = 4 }
+	public enum PaintFlags { AntiAlias = 1 }
 
 	public class Paint : Java.Lang.Object
 	{
-		public enum Align { Left, Center, Right }
-		public enum Style { Fill, Stroke, FillAndStroke }
+		public enum Align { Left }
+		public enum Style { Fill, Stroke }
 
 		internal SKPaint Sk = new SKPaint ();
 		internal SKFont Font = new SKFont (Typeface.Default.Sk, 12);
@@ -166,7 +151,7 @@ namespace Android.Graphics
 			return Typeface = typeface;
 		}
 
-		public void SetStyle (Style style) => Sk.Style = style == Style.Fill ? SKPaintStyle.Fill : style == Style.Stroke ? SKPaintStyle.Stroke : SKPaintStyle.StrokeAndFill;
+		public void SetStyle (Style style) => Sk.Style = style == Style.Fill ? SKPaintStyle.Fill : SKPaintStyle.Stroke;
 
 		public ColorFilter SetColorFilter (ColorFilter filter)
 		{
@@ -181,13 +166,13 @@ namespace Android.Graphics
 		}
 
 		public float MeasureText (string text) => Font.MeasureText (text);
-		internal SKTextAlign SkAlign => TextAlign == Align.Center ? SKTextAlign.Center : TextAlign == Align.Right ? SKTextAlign.Right : SKTextAlign.Left;
+		internal SKTextAlign SkAlign => SKTextAlign.Left;
 	}
 
 	public sealed class Bitmap : Java.Lang.Object
 	{
-		public enum Config { Alpha8, Rgb565, Argb4444, Argb8888 }
-		public enum CompressFormat { Jpeg, Png, Webp }
+		public enum Config { Argb8888 }
+		public enum CompressFormat { Png }
 
 		internal SKBitmap Sk;
 		internal Bitmap (SKBitmap sk) => Sk = sk;
@@ -212,8 +197,7 @@ namespace Android.Graphics
 		public int GetPixel (int x, int y) => (int)(uint)Sk.GetPixel (x, y);
 
 		public bool Compress (CompressFormat format, int quality, Stream stream)
-			=> Sk.Encode (stream, format == CompressFormat.Png ? SKEncodedImageFormat.Png : format == CompressFormat.Jpeg ? SKEncodedImageFormat.Jpeg : SKEncodedImageFormat.Webp, quality);
-		public void Recycle () => Dispose ();
+			=> Sk.Encode (stream, SKEncodedImageFormat.Png, quality);
 
 		protected override void Dispose (bool disposing)
 		{
@@ -267,13 +251,10 @@ namespace Android.Graphics
 			Sk = bitmap == null ? null : new SKCanvas (bitmap.Sk);
 		}
 
-		public int Width => bitmap == null ? 0 : bitmap.Width;
-		public int Height => bitmap == null ? 0 : bitmap.Height;
 		public void DrawColor (Color color) => DrawColor (color, PorterDuff.Mode.SrcOver);
 		public void DrawColor (Color color, PorterDuff.Mode mode) => Sk.DrawColor (new SKColor ((uint)color.ToArgb ()), PorterDuff.Sk (mode));
 		public void DrawBitmap (Bitmap bitmap, float left, float top, Paint paint) => Sk.DrawBitmap (bitmap.Sk, left, top, paint == null ? null : paint.Sk);
 		public void DrawBitmap (Bitmap bitmap, Rect src, Rect dst, Paint paint) => DrawBitmap (bitmap, src, dst.Sk, paint);
-		public void DrawBitmap (Bitmap bitmap, Rect src, RectF dst, Paint paint) => DrawBitmap (bitmap, src, dst.Sk, paint);
 
 		void DrawBitmap (Bitmap bitmap, Rect src, SKRect dst, Paint paint)
 		{
@@ -289,7 +270,6 @@ namespace Android.Graphics
 		public void DrawCircle (float cx, float cy, float radius, Paint paint) => Sk.DrawCircle (cx, cy, radius, paint.Sk);
 		public void DrawOval (RectF oval, Paint paint) => Sk.DrawOval (oval.Sk, paint.Sk);
 		public void DrawArc (RectF oval, float startAngle, float sweepAngle, bool useCenter, Paint paint) => Sk.DrawArc (oval.Sk, startAngle, sweepAngle, useCenter, paint.Sk);
-		public void DrawLine (float startX, float startY, float stopX, float stopY, Paint paint) => Sk.DrawLine (startX, startY, stopX, stopY, paint.Sk);
 		public int Save () => Sk.Save ();
 
 		internal void SaveLayerAlpha (float alpha)
@@ -303,10 +283,8 @@ namespace Android.Graphics
 		public void Translate (float dx, float dy) => Sk.Translate (dx, dy);
 		public void Scale (float sx, float sy) => Sk.Scale (sx, sy);
 		public void Scale (float sx, float sy, float px, float py) => Sk.Scale (sx, sy, px, py);
-		public void Rotate (float degrees) => Sk.RotateDegrees (degrees);
 		public void Rotate (float degrees, float px, float py) => Sk.RotateDegrees (degrees, px, py);
 		public void ClipRect (float left, float top, float right, float bottom) => Sk.ClipRect (new SKRect (left, top, right, bottom));
-		public void ClipRect (Rect rect) => Sk.ClipRect (rect.Sk);
 	}
 }
 

@@ -6,20 +6,18 @@ namespace Android.Net
 	public class Uri : Java.Lang.Object
 	{
 		readonly string text;
-		readonly string scheme, ssp, fragment, authority, path, query;
+		readonly string scheme, authority, path, query;
 
 		Uri (string text)
 		{
 			this.text = text;
 			int hash = text.IndexOf ('#');
 			string rest = hash < 0 ? text : text.Substring (0, hash);
-			fragment = hash < 0 ? null : text.Substring (hash + 1);
 			int colon = rest.IndexOf (':');
 			if (colon > 0 && char.IsLetter (rest [0]) && rest.IndexOfAny (new [] { '/', '?' }, 0, colon) < 0) {
 				scheme = rest.Substring (0, colon);
 				rest = rest.Substring (colon + 1);
 			}
-			ssp = rest;
 			if (scheme != null && !rest.StartsWith ("/"))
 				return;
 			int q = rest.IndexOf ('?');

@@ -22,16 +22,13 @@ namespace Android.OS
 
 		T Get<T> (string key, T defaultValue) => map.TryGetValue (key, out var v) && v is T t ? t : defaultValue;
 
-		public ICollection<string> KeySet () => map.Keys;
 		public bool ContainsKey (string key) => map.ContainsKey (key);
 		public void PutString (string key, string value) => map [key] = value;
 		public string GetString (string key) => Get<string> (key, null);
 		public void PutInt (string key, int value) => map [key] = value;
 		public int GetInt (string key) => Get (key, 0);
 		public int GetInt (string key, int defaultValue) => Get (key, defaultValue);
-		public void PutBoolean (string key, bool value) => map [key] = value;
 		public bool GetBoolean (string key) => Get (key, false);
-		public bool GetBoolean (string key, bool defaultValue) => Get (key, defaultValue);
 		public int [] GetIntArray (string key) => Get<int []> (key, null);
 	}
 
@@ -62,7 +59,6 @@ namespace Android.OS
 	[Flags]
 	public enum TransactionFlags
 	{
-		None = 0,
 	}
 
 	public static class BinderConsts
@@ -120,7 +116,6 @@ namespace Android.OS
 	public enum ParcelableWriteFlags
 	{
 		None = 0,
-		ReturnValue = 1,
 	}
 
 	// Keeps the written values in order: what is read back is what was written, in that order.

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
-using Java.Lang;
 
 namespace Android.OS
 {
@@ -13,7 +12,6 @@ namespace Android.OS
 		readonly SortedList<(long, long), Action> queue = new SortedList<(long, long), Action> ();
 		long seq;
 		public static Looper MainLooper => main;
-		public static Looper MyLooper () => main;
 
 		internal void Post (Action action, long delayMillis)
 		{
@@ -77,8 +75,6 @@ namespace Android.OS
 		public Handler () : this (Looper.MainLooper) { }
 		public Handler (Looper looper) => this.looper = looper;
 		public bool Post (Action action) => PostDelayed (action, 0);
-		public bool Post (IRunnable r) => PostDelayed (r.Run, 0);
-		public bool PostDelayed (IRunnable r, long delayMillis) => PostDelayed (r.Run, delayMillis);
 
 		public bool PostDelayed (Action action, long delayMillis)
 		{

@@ -13,7 +13,7 @@ using Android.Util;
 
 namespace Android.Content.Res
 {
-	public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2, Square = 3 }
+	public enum Orientation { Portrait = 1, Landscape = 2 }
 
 	public class Configuration : Java.Lang.Object
 	{
@@ -96,13 +96,6 @@ namespace Android.Content.Res
 		}
 
 		public string GetResourceEntryName (int id) => Name (id).Item2;
-
-		public int GetIdentifier (string name, string defType, string defPackage)
-		{
-			int id;
-			var parts = name.Substring (name.IndexOf (':') + 1).Split ('/');
-			return ids.TryGetValue (parts.Length > 1 ? Tuple.Create (parts [0], parts [1]) : Tuple.Create (defType, name), out id) ? id : 0;
-		}
 
 		internal int IdOf (string type, string name)
 		{
@@ -189,12 +182,9 @@ namespace Android.Content.Res
 			return int.Parse (Resolve (Text (Value (id))), CultureInfo.InvariantCulture);
 		}
 
-		public bool GetBoolean (int id) => ParseBool (Text (Value (id)));
-		public float GetDimension (int id) => ParseDimensionF (Text (Value (id)));
 		public int GetDimensionPixelSize (int id) => ParseDimension (Text (Value (id)));
 		public Color GetColor (int id) => new Color (ParseColor (Text (Value (id))));
 		internal Stream OpenRaw (string path) => Assembly.GetManifestResourceStream (path);
-		internal Stream OpenXml (int id) => OpenRaw ("Resources/xml/" + GetResourceEntryName (id) + ".xml");
 		internal Stream OpenDrawablePng (int id) => OpenRaw ("Resources/drawable/" + GetResourceEntryName (id) + ".png");
 
 		internal XElement Xml (string path)
@@ -247,17 +237,11 @@ namespace Android.Content.Res
 		readonly Resources res;
 		readonly string [] values;
 		internal TypedArray (Resources res, string [] values) => (this.res, this.values) = (res, values);
-		public bool HasValue (int index) => values [index] != null;
-		public string GetString (int index) => values [index] == null ? null : res.Resolve (values [index]);
 		public int GetResourceId (int index, int defValue) => values [index] == null ? defValue : res.IdOf (values [index]);
 		public Color GetColor (int index, int defValue) => new Color (values [index] == null ? defValue : res.ParseColor (values [index]));
 		public bool GetBoolean (int index, bool defValue) => values [index] == null ? defValue : res.ParseBool (values [index]);
 		public int GetInt (int index, int defValue) => values [index] == null ? defValue : (int)res.ParseFloat (values [index]);
-		public int GetInteger (int index, int defValue) => GetInt (index, defValue);
-		public float GetFloat (int index, float defValue) => values [index] == null ? defValue : res.ParseFloat (values [index]);
-		public float GetDimension (int index, float defValue) => values [index] == null ? defValue : res.ParseDimensionF (values [index]);
 		public int GetDimensionPixelSize (int index, int defValue) => values [index] == null ? defValue : res.ParseDimension (values [index]);
-		public Drawable GetDrawable (int index) => values [index] == null ? null : res.ParseDrawable (values [index]);
 		public void Recycle () { }
 	}
 }
@@ -269,17 +253,10 @@ namespace Android.Util
 		public int WidthPixels { get; set; }
 		public int HeightPixels { get; set; }
 		public float Density { get; set; } = 1;
-		public float ScaledDensity { get; set; } = 1;
-		public int DensityDpi { get; set; } = 160;
-		public float Xdpi { get; set; } = 160;
-		public float Ydpi { get; set; } = 160;
 	}
 
 	public interface IAttributeSet : IJavaObject
 	{
-		int AttributeCount { get; }
-		string GetAttributeName (int index);
-		string GetAttributeValue (int index);
 		string GetAttributeValue (string namespaceURI, string name);
 	}
 
@@ -294,9 +271,6 @@ namespace Android.Util
 			Resources = res;
 		}
 
-		public int AttributeCount => attributes.Length;
-		public string GetAttributeName (int index) => attributes [index].Name.LocalName;
-		public string GetAttributeValue (int index) => attributes [index].Value;
 		public string GetAttributeValue (string namespaceURI, string name) => (string)attributes.FirstOrDefault (x => x.Name.LocalName == name && (namespaceURI == null || x.Name.NamespaceName == namespaceURI));
 		internal string Attr (string name) => GetAttributeValue (global::Android.Content.Res.Resources.AndroidNs.NamespaceName, name);
 		internal string Custom (string name) => (string)attributes.FirstOrDefault (x => x.Name.LocalName == name && x.Name.Namespace != global::Android.Content.Res.Resources.AndroidNs) ?? Attr (name);
@@ -332,10 +306,8 @@ namespace Android.Util
 		}
 
 		static string F (string format, object [] args) => args == null || args.Length == 0 ? format : string.Format (format, args);
-		public static int Debug (string tag, string format, params object [] args) => Write ('D', tag, F (format, args));
 		public static int Info (string tag, string format, params object [] args) => Write ('I', tag, F (format, args));
 		public static int Warn (string tag, string format, params object [] args) => Write ('W', tag, F (format, args));
-		public static int Error (string tag, string format, params object [] args) => Write ('E', tag, F (format, args));
 		public static int Warn (string tag, Java.Lang.Throwable tr, string format, params object [] args) => Write ('W', tag, F (format, args) + ": " + tr.Message);
 		public static int Error (string tag, Java.Lang.Throwable tr, string format, params object [] args) => Write ('E', tag, F (format, args) + ": " + tr.Message);
 	}
@@ -349,7 +321,6 @@ namespace Android
 		{
 			public const int ConfigShortAnimTime = 17694720;
 			public const int ConfigMediumAnimTime = 17694721;
-			public const int ConfigLongAnimTime = 17694722;
 		}
 
 		internal static int Framework (int id) => id == Integer.ConfigShortAnimTime ? 200 : id == Integer.ConfigMediumAnimTime ? 400 : 500;

@@ -10,11 +10,6 @@ namespace Android.Runtime
 	{
 		internal object Value;
 		public JValue (int value) => Value = value;
-		public JValue (bool value) => Value = value;
-		public JValue (float value) => Value = value;
-		public JValue (long value) => Value = value;
-		public JValue (double value) => Value = value;
-		public JValue (IntPtr handle) => Value = handle;
 		public JValue (IJavaObject value) => Value = value;
 	}
 
@@ -35,7 +30,6 @@ namespace Android.Runtime
 		sealed class MethodId
 		{
 			public string Name;
-			public string Signature;
 		}
 
 		static readonly object sync = new object ();
@@ -163,7 +157,7 @@ namespace Android.Runtime
 				if (methods.TryGetValue (key, out var h))
 					return h;
 			}
-			var handle = NewHandle (new MethodId { Name = name, Signature = signature });
+			var handle = NewHandle (new MethodId { Name = name });
 			lock (sync)
 				methods [key] = handle;
 			return handle;
@@ -220,13 +214,9 @@ namespace Android.Runtime
 
 		public static void CallVoidMethod (IntPtr jobject, IntPtr jmethod, params JValue [] parms) { Call (jobject, jmethod, parms); }
 		public static int CallIntMethod (IntPtr jobject, IntPtr jmethod, params JValue [] parms) { return System.Convert.ToInt32 (Call (jobject, jmethod, parms)); }
-		public static bool CallBooleanMethod (IntPtr jobject, IntPtr jmethod, params JValue [] parms) { return (bool)Call (jobject, jmethod, parms); }
-		public static float CallFloatMethod (IntPtr jobject, IntPtr jmethod, params JValue [] parms) { return System.Convert.ToSingle (Call (jobject, jmethod, parms)); }
 		public static IntPtr CallObjectMethod (IntPtr jobject, IntPtr jmethod, params JValue [] parms) { return ToHandle (Call (jobject, jmethod, parms)); }
 		public static void CallNonvirtualVoidMethod (IntPtr jobject, IntPtr jclass, IntPtr jmethod, params JValue [] parms) { Call (jobject, jmethod, parms); }
 		public static int CallNonvirtualIntMethod (IntPtr jobject, IntPtr jclass, IntPtr jmethod, params JValue [] parms) { return CallIntMethod (jobject, jmethod, parms); }
-		public static bool CallNonvirtualBooleanMethod (IntPtr jobject, IntPtr jclass, IntPtr jmethod, params JValue [] parms) { return CallBooleanMethod (jobject, jmethod, parms); }
-		public static float CallNonvirtualFloatMethod (IntPtr jobject, IntPtr jclass, IntPtr jmethod, params JValue [] parms) { return CallFloatMethod (jobject, jmethod, parms); }
 		public static IntPtr CallNonvirtualObjectMethod (IntPtr jobject, IntPtr jclass, IntPtr jmethod, params JValue [] parms) { return CallObjectMethod (jobject, jmethod, parms); }
 
 		public static IntPtr ToLocalJniHandle (IJavaObject value) => ToHandle (value);

@@ -45,21 +45,18 @@ namespace Java.Lang
 
 	public interface ICharSequence : IJavaObject
 	{
-		int Length ();
 	}
 
 	public sealed class String : Object, ICharSequence
 	{
 		string value;
 		public String (string value) => this.value = value;
-		public int Length () => value.Length;
 		public override string ToString () => value;
 	}
 
 	public sealed class Class : Object
 	{
 		internal Type Type;
-		public string Name => Type.FullName;
 		public static Class FromType (Type type) => new Class { Type = type };
 	}
 
@@ -76,7 +73,6 @@ namespace Java.Lang
 
 	public class Throwable : System.Exception, IJavaObject
 	{
-		public Throwable () { }
 		public Throwable (string message) : base (message) { }
 		public IntPtr Handle => IntPtr.Zero;
 		public void Dispose () { }
@@ -84,19 +80,16 @@ namespace Java.Lang
 
 	public class Exception : Throwable
 	{
-		public Exception () { }
 		public Exception (string message) : base (message) { }
 	}
 
 	public class RuntimeException : Exception
 	{
-		public RuntimeException () { }
 		public RuntimeException (string message) : base (message) { }
 	}
 
 	public class SecurityException : RuntimeException
 	{
-		public SecurityException () { }
 		public SecurityException (string message) : base (message) { }
 	}
 
@@ -116,12 +109,8 @@ namespace Java.IO
 	public class File : Java.Lang.Object
 	{
 		public File (string path) => Path = path;
-		public File (File dir, string name) : this (System.IO.Path.Combine (dir.Path, name)) { }
-		public File (string dir, string name) : this (System.IO.Path.Combine (dir, name)) { }
 		public string Path { get; private set; }
 		public string AbsolutePath => System.IO.Path.GetFullPath (Path);
-		public string Name => System.IO.Path.GetFileName (Path);
-		public bool Exists () => System.IO.File.Exists (Path) || System.IO.Directory.Exists (Path);
 		public override string ToString () => Path;
 	}
 
@@ -134,7 +123,6 @@ namespace Java.IO
 
 	public class IOException : Java.Lang.Exception
 	{
-		public IOException () { }
 		public IOException (string message) : base (message) { }
 	}
 }
@@ -178,7 +166,7 @@ namespace Android.Runtime
 		IntPtr Handle { get; }
 	}
 
-	public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2, DoNotRegister = 16 }
+	public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1 }
 
 	[AttributeUsage (AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Constructor | AttributeTargets.Field)]
 	public sealed class RegisterAttribute : Attribute

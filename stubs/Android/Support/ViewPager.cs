@@ -29,7 +29,6 @@ namespace Android.Support.V4.View
 		int current;
 		readonly List<Tuple<int, Java.Lang.Object>> items = new List<Tuple<int, Java.Lang.Object>> ();
 
-		public ViewPager (Context context) : base (context) { }
 		public ViewPager (Context context, IAttributeSet attrs) : base (context, attrs) { }
 
 		public PagerAdapter Adapter {

@@ -8,9 +8,9 @@ using Java.Lang;
 
 namespace Android.Views
 {
-	public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Outside = 4, PointerDown = 5, PointerUp = 6, Mask = 255 }
+	public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Mask = 255 }
 
-	public enum MetaKeyStates { None = 0 }
+	public enum MetaKeyStates { }
 
 	public sealed class MotionEvent : Java.Lang.Object
 	{
@@ -20,15 +20,12 @@ namespace Android.Views
 		public MotionEventActions ActionMasked => Action & MotionEventActions.Mask;
 		public long DownTime { get; private set; }
 		public long EventTime { get; private set; }
-		public float RawX { get; private set; }
-		public float RawY { get; private set; }
 
 		public static MotionEvent Obtain (long downTime, long eventTime, MotionEventActions action, float x, float y, MetaKeyStates metaState)
-			=> new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, x = x, y = y, RawX = x, RawY = y };
+			=> new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, x = x, y = y };
 		public float GetX () => x;
 		public float GetY () => y;
 		public void OffsetLocation (float deltaX, float deltaY) => (x, y) = (x + deltaX, y + deltaY);
-		public void Recycle () { }
 	}
 
 	public class ViewConfiguration : Java.Lang.Object
@@ -39,7 +36,7 @@ namespace Android.Views
 
 	public class ViewPropertyAnimator : Java.Lang.Object
 	{
-		enum P { Alpha, TranslationX, TranslationY, X, Y, ScaleX, ScaleY }
+		enum P { Alpha, TranslationX, TranslationY, X, Y }
 
 		class Batch
 		{
@@ -63,8 +60,6 @@ namespace Android.Views
 			case P.TranslationY: view.TranslationY = v; break;
 			case P.X: view.X = v; break;
 			case P.Y: view.Y = v; break;
-			case P.ScaleX: view.ScaleX = v; break;
-			default: view.ScaleY = v; break;
 			}
 		}
 
@@ -105,14 +100,10 @@ namespace Android.Views
 		}
 
 		public ViewPropertyAnimator Alpha (float value) => To (P.Alpha, value);
-		public ViewPropertyAnimator TranslationX (float value) => To (P.TranslationX, value);
-		public ViewPropertyAnimator TranslationY (float value) => To (P.TranslationY, value);
 		public ViewPropertyAnimator TranslationXBy (float value) => To (P.TranslationX, view.TranslationX + value);
 		public ViewPropertyAnimator TranslationYBy (float value) => To (P.TranslationY, view.TranslationY + value);
 		public ViewPropertyAnimator X (float value) => To (P.X, value);
 		public ViewPropertyAnimator Y (float value) => To (P.Y, value);
-		public ViewPropertyAnimator ScaleX (float value) => To (P.ScaleX, value);
-		public ViewPropertyAnimator ScaleY (float value) => To (P.ScaleY, value);
 		public ViewPropertyAnimator SetDuration (long duration) => Chain (this.duration = duration);
 		public ViewPropertyAnimator SetStartDelay (long startDelay) => Chain (delay = startDelay);
 		public ViewPropertyAnimator WithEndAction (IRunnable runnable) => Chain (end_action = runnable);
@@ -133,7 +124,6 @@ namespace Android.Views.Animations
 {
 	public class Transformation : Java.Lang.Object
 	{
-		public float Alpha { get; set; } = 1;
 	}
 
 	public abstract class Animation : Java.Lang.Object
@@ -142,7 +132,6 @@ namespace Android.Views.Animations
 
 		public long Duration { get; set; }
 		public long StartOffset { get; set; }
-		public bool FillAfter { get; set; }
 
 		protected virtual void ApplyTransformation (float interpolatedTime, Transformation t) { }
 

@@ -20,9 +20,9 @@ namespace Android.Views
 	[Flags]
 	public enum GravityFlags
 	{
-		NoGravity = 0, CenterHorizontal = 1, Left = 3, Right = 5, FillHorizontal = 7, HorizontalGravityMask = 7,
-		CenterVertical = 16, Top = 48, Bottom = 80, FillVertical = 112, VerticalGravityMask = 112,
-		Center = 17, Fill = 119, Start = 8388611, End = 8388613,
+		CenterHorizontal = 1, Left = 3,
+		CenterVertical = 16, Top = 48, Bottom = 80,
+		Center = 17, Start = 8388611,
 	}
 
 	public interface IViewParent : IJavaObject
@@ -90,7 +90,6 @@ namespace Android.Views
 		public Resources Resources => context != null ? context.Resources : Resources.App;
 		public virtual int Id { get; set; }
 		public IViewParent Parent => parent;
-		public View RootView => parent == null ? this : parent.RootView;
 
 		public ViewGroup.LayoutParams LayoutParameters {
 			get { return layout_params; }
@@ -116,7 +115,6 @@ namespace Android.Views
 		public float Y { get => top + TranslationY; set => TranslationY = value - top; }
 		public int Left => left;
 		public int Top => top;
-		public int Right => right;
 		public int Bottom => bottom;
 		public int Width => right - left;
 		public int Height => bottom - top;
@@ -275,8 +273,6 @@ namespace Android.Views
 		}
 
 		public bool Post (Action action) => PostDelayed (action, 0);
-		public bool Post (IRunnable action) => PostDelayed (action.Run, 0);
-		public bool PostDelayed (IRunnable action, long delayMillis) => PostDelayed (action.Run, delayMillis);
 
 		public bool PostDelayed (Action action, long delayMillis)
 		{
@@ -303,12 +299,10 @@ namespace Android.Views
 		public ViewGroup (Context context) : base (context) { }
 		public ViewGroup (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public ViewGroup (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
-		protected ViewGroup (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
 		public LayoutTransition LayoutTransition { get; set; }
 		public int ChildCount => children.Count;
 		public View GetChildAt (int index) => index >= 0 && index < children.Count ? children [index] : null;
-		public int IndexOfChild (View child) => children.IndexOf (child);
 		public void AddView (View child) => AddView (child, -1);
 		public void AddView (View child, int index) => AddView (child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams ());
 		public void AddView (View child, LayoutParams @params) => AddView (child, -1, @params);
@@ -447,7 +441,7 @@ namespace Android.Views
 
 		public class LayoutParams : Java.Lang.Object
 		{
-			public const int MatchParent = -1, FillParent = -1, WrapContent = -2;
+			public const int MatchParent = -1, WrapContent = -2;
 
 			public int Width { get; set; }
 			public int Height { get; set; }

@@ -47,7 +47,6 @@ namespace Android.Widget
 	{
 		readonly List<T> objects;
 		readonly int resource, field;
-		public ArrayAdapter (Context context, int resource) : this (context, resource, 0, new T [0]) { }
 		public ArrayAdapter (Context context, int resource, int textViewResourceId) : this (context, resource, textViewResourceId, new T [0]) { }
 		public ArrayAdapter (Context context, int resource, T [] objects) : this (context, resource, 0, objects) { }
 		public ArrayAdapter (Context context, int resource, int textViewResourceId, T [] objects)
@@ -77,19 +76,16 @@ namespace Android.Widget
 
 		IAdapter raw_adapter;
 		BaseAdapter observed;
-		protected AdapterView (Context context) : base (context) { }
 		protected AdapterView (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public event EventHandler<ItemClickEventArgs> ItemClick;
 		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
 
 		public class ItemClickEventArgs : EventArgs
 		{
-			public ItemClickEventArgs (AdapterView parent, View view, int position, long id) => (Parent, View, Position, Id) = (parent, view, position, id);
+			public ItemClickEventArgs (AdapterView parent, View view, int position, long id) => (View, Position) = (view, position);
 
-			public AdapterView Parent { get; private set; }
 			public View View { get; private set; }
 			public int Position { get; private set; }
-			public long Id { get; private set; }
 		}
 
 		public class ItemSelectedEventArgs : ItemClickEventArgs
@@ -137,7 +133,6 @@ namespace Android.Widget
 		IListAdapter adapter;
 		int [] rows = new int [0];
 		int down = -1;
-		protected AbsListView (Context context) : base (context) { }
 		protected AbsListView (Context context, IAttributeSet attrs) : base (context, attrs) { }
 
 		public virtual IListAdapter Adapter {
@@ -206,13 +201,11 @@ namespace Android.Widget
 
 	public class ListView : AbsListView
 	{
-		public ListView (Context context) : base (context) { }
 		public ListView (Context context, IAttributeSet attrs) : base (context, attrs) { }
 	}
 
 	public class GridView : AbsListView
 	{
-		public GridView (Context context) : base (context) { }
 		public GridView (Context context, IAttributeSet attrs) : base (context, attrs) { }
 
 		internal override void ApplyAttributes (XmlAttributeSet a)
@@ -232,7 +225,6 @@ namespace Android.Widget
 	{
 		ISpinnerAdapter adapter;
 		int selected = InvalidPosition, notified = InvalidPosition;
-		protected AbsSpinner (Context context) : base (context) { }
 		protected AbsSpinner (Context context, IAttributeSet attrs) : base (context, attrs) { }
 
 		public virtual ISpinnerAdapter Adapter {
@@ -293,7 +285,6 @@ namespace Android.Widget
 
 	public class Spinner : AbsSpinner
 	{
-		public Spinner (Context context) : base (context) { }
 		public Spinner (Context context, IAttributeSet attrs) : base (context, attrs) { }
 	}
 }

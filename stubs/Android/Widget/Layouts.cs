@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -18,7 +17,6 @@ namespace Android.Widget
 		public LinearLayout (Context context) : base (context) { }
 		public LinearLayout (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public LinearLayout (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
-		protected LinearLayout (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
 		internal override void ApplyAttributes (XmlAttributeSet a)
 		{
@@ -32,15 +30,11 @@ namespace Android.Widget
 			set { orientation = value; RequestLayout (); }
 		}
 
-		public float WeightSum { get; set; }
-
 		public new class LayoutParams : MarginLayoutParams
 		{
 			public float Weight { get; set; }
 			public GravityFlags Gravity { get; set; } = (GravityFlags)(-1);
 			public LayoutParams (int width, int height) : base (width, height) { }
-
-			public LayoutParams (int width, int height, float weight) : base (width, height) => Weight = weight;
 
 			public LayoutParams (ViewGroup.LayoutParams source) : base (source) { }
 
@@ -96,7 +90,7 @@ namespace Android.Widget
 			int main_size = ResolveSize (Math.Max (total, v ? SuggestedMinimumHeight : SuggestedMinimumWidth), main_spec);
 			int delta = main_size - total;
 			if (skipped || delta != 0 && total_weight > 0) {
-				float weight_sum = WeightSum > 0 ? WeightSum : total_weight;
+				float weight_sum = total_weight;
 				total = 0;
 				foreach (var c in children) {
 					if (c.Visibility == ViewStates.Gone)
@@ -189,8 +183,6 @@ namespace Android.Widget
 	{
 		public FrameLayout (Context context) : base (context) { }
 		public FrameLayout (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public FrameLayout (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
-		protected FrameLayout (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
 		public new class LayoutParams : MarginLayoutParams
 		{
@@ -256,9 +248,7 @@ namespace Android.Widget
 
 	public class ScrollView : FrameLayout
 	{
-		public ScrollView (Context context) : base (context) { }
 		public ScrollView (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public ScrollView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 
 		public override void AddView (View child, int index, ViewGroup.LayoutParams @params)
 		{
@@ -278,7 +268,6 @@ namespace Android.Widget
 	public class ViewAnimator : FrameLayout
 	{
 		int which;
-		public ViewAnimator (Context context) : base (context) { }
 		public ViewAnimator (Context context, IAttributeSet attrs) : base (context, attrs) { }
 
 		public int DisplayedChild {
@@ -301,13 +290,11 @@ namespace Android.Widget
 
 	public class ViewFlipper : ViewAnimator
 	{
-		public ViewFlipper (Context context) : base (context) { }
 		public ViewFlipper (Context context, IAttributeSet attrs) : base (context, attrs) { }
 	}
 
 	public class ViewSwitcher : ViewAnimator
 	{
-		public ViewSwitcher (Context context) : base (context) { }
 		public ViewSwitcher (Context context, IAttributeSet attrs) : base (context, attrs) { }
 	}
 }

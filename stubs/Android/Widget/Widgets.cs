@@ -1,5 +1,4 @@
 // Stand-in for the Android platform (Mono.Android): TextView, Button, CheckBox, ImageView, ProgressBar and SeekBar.
-using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
@@ -19,8 +18,6 @@ namespace Android.Widget
 		Drawable left_drawable;
 		public TextView (Context context) : base (context) { }
 		public TextView (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public TextView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
-		protected TextView (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) { }
 
 		internal override void ApplyAttributes (XmlAttributeSet a)
 		{
@@ -40,8 +37,6 @@ namespace Android.Widget
 			get => text;
 			set { text = value ?? ""; RequestLayout (); }
 		}
-
-		public void SetTextColor (Color color) => paint.Color = color;
 
 		public GravityFlags Gravity {
 			get => gravity < 0 ? DefaultGravity : gravity;
@@ -122,14 +117,11 @@ namespace Android.Widget
 
 		public Button (Context context, IAttributeSet attrs) : base (context, attrs) => Clickable = true;
 
-		public Button (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) => Clickable = true;
-
 		internal override GravityFlags DefaultGravity => GravityFlags.Center;
 	}
 
 	public class CompoundButton : Button
 	{
-		public CompoundButton (Context context) : base (context) { }
 		public CompoundButton (Context context, IAttributeSet attrs) : base (context, attrs) { }
 
 		internal override void ApplyAttributes (XmlAttributeSet a)
@@ -168,16 +160,13 @@ namespace Android.Widget
 
 	public class CheckBox : CompoundButton
 	{
-		public CheckBox (Context context) : base (context) { }
 		public CheckBox (Context context, IAttributeSet attrs) : base (context, attrs) { }
 	}
 
 	public class ImageView : View
 	{
 		Drawable drawable;
-		public ImageView (Context context) : base (context) { }
 		public ImageView (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public ImageView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 
 		internal override void ApplyAttributes (XmlAttributeSet a)
 		{
@@ -187,15 +176,11 @@ namespace Android.Widget
 				drawable = a.Resources.ParseDrawable (v);
 		}
 
-		public Drawable Drawable => drawable;
-
 		public void SetImageDrawable (Drawable drawable)
 		{
 			this.drawable = drawable;
 			RequestLayout ();
 		}
-
-		public void SetImageBitmap (Bitmap bm) => SetImageDrawable (new BitmapDrawable (Resources, bm));
 
 		protected override void OnMeasure (int widthMeasureSpec, int heightMeasureSpec)
 		{
@@ -226,9 +211,7 @@ namespace Android.Widget
 	public class ProgressBar : View
 	{
 		int max = 100, progress;
-		public ProgressBar (Context context) : base (context) { }
 		public ProgressBar (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public ProgressBar (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 
 		internal override void ApplyAttributes (XmlAttributeSet a)
 		{
@@ -293,7 +276,6 @@ namespace Android.Widget
 	public class SeekBar : AbsSeekBar
 	{
 		IOnSeekBarChangeListener listener;
-		public SeekBar (Context context) : base (context, null) { }
 		public SeekBar (Context context, IAttributeSet attrs) : base (context, attrs) { }
 
 		[Register ("android/widget/SeekBar$OnSeekBarChangeListener", "", "Android.Widget.SeekBar/IOnSeekBarChangeListenerInvoker")]
