@@ -19,7 +19,7 @@ namespace Xamarin.InAppBilling
 
 		public InAppBillingServiceConnection (Activity activity, string publicKey)
 		{
-			BillingHandler = new InAppBillingHandler ();
+			BillingHandler = new InAppBillingHandler (activity);
 		}
 
 		public void Connect ()
@@ -39,6 +39,14 @@ namespace Xamarin.InAppBilling
 
 	public class InAppBillingHandler
 	{
+		const int PurchaseRequestCode = 1001;
+		readonly Activity activity;
+
+		internal InAppBillingHandler (Activity activity)
+		{
+			this.activity = activity;
+		}
+
 		public Task<IList<Product>> QueryInventoryAsync (IList<string> skuList, string itemType)
 		{
 			IList<Product> products = StandInStore.ListsProducts ? skuList.Select (sku => new Product { ProductId = sku }).ToList () : new List<Product> ();
@@ -51,9 +59,11 @@ namespace Xamarin.InAppBilling
 				return StandInStore.purchases.ToList ();
 		}
 
-		// The purchase flow of Google Play is not there: nothing is bought.
+		// Starts Google Play's purchase screen for the activity's result. That screen is not on the device:
+		// it ends Canceled, and nothing is bought.
 		public void BuyProduct (Product product)
 		{
+			activity.StartActivityForResult (new Intent ("com.android.vending.billing.PURCHASE"), PurchaseRequestCode);
 		}
 
 		public void HandleActivityResult (int requestCode, Result resultCode, Intent data)

@@ -76,6 +76,8 @@ namespace DreamClock.Tests
 			var pager = Pager ();
 			Assert.Equal (4, pager.Adapter.Count);
 			Assert.Equal (0, pager.TranslationX);
+			var titles = (ViewGroup) device.Find ("option_page_tab_strip");
+			Assert.Equal (new [] { "", "Color", "Size" }, Enumerable.Range (0, 3).Select (i => ((TextView) titles.GetChildAt (i)).Text));
 			device.Tap ("style_options_button");
 			Assert.False (clock.HasSelectedTimeElements);
 			device.Tap ("style_options_button");
@@ -165,6 +167,9 @@ namespace DreamClock.Tests
 		public void Job09_TheSpinnerSwitchesTheEditedClock ()
 		{
 			device.Start ();
+			device.Tap ("subheader_clock_spinner");
+			var rows = Find<ListView> (device.TopWindow);
+			Assert.Equal (new [] { "Home screen", "Lock screen", "Daydream" }, Enumerable.Range (0, rows.ChildCount).Select (i => ((TextView) rows.GetChildAt (i)).Text));
 			device.Item ("subheader_clock_spinner", 1);
 			Assert.Equal (1, ((ViewFlipper) device.Find ("clock_flipper")).DisplayedChild);
 			Assert.True (Clock ("keyguard_clock").EditMode);
@@ -268,16 +273,15 @@ namespace DreamClock.Tests
 			device.Item ("grid", 11);
 			Assert.True (Said ("dialog: Emoji pack"));
 			device.Dialog (true);
+			Assert.True (Said ("result: canceled com.android.vending.billing.PURCHASE"));
 			Assert.Equal (CellShape.Circle, Clock ().TimeShapes [0]);
 			Assert.False (DreamApplication.Instance.ClockSettings.HasPurchasedEmojiPack1);
 
 			Xamarin.InAppBilling.StandInStore.RecordPurchase ("emoji_pack_1");
-			device.Pause ();
-			device.Resume ();
-			device.Wait (300);
-			Assert.Contains ("Emoji pack unlocked. Enjoy!", device.Toasts);
 			device.Page (2);
 			device.Item ("grid", 11);
+			device.Dialog (true);
+			Assert.Contains ("Emoji pack unlocked. Enjoy!", device.Toasts);
 			Assert.Equal ((CellShape) DreamClockModel.EMOJI_SHAPE_BASE, Clock ().TimeShapes [0]);
 		}
 

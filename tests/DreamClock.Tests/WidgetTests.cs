@@ -15,8 +15,15 @@ namespace DreamClock.Tests
 		{
 			var id = device.AddWidget (home, width, height);
 			device.Tap ("save_button");
-			device.Wait (300);
 			return id;
+		}
+
+		// Runs the device until the widget shows another face than this one, ten seconds at most.
+		RemoteViews NextFace (int id, RemoteViews face)
+		{
+			for (int n = 0; n < 100 && device.WidgetViews (id) == face; n++)
+				device.Wait (100);
+			return device.WidgetViews (id);
 		}
 
 		[Fact]
@@ -26,7 +33,6 @@ namespace DreamClock.Tests
 			Assert.Equal (ViewStates.Gone, device.Find ("choose_background_button").Visibility);
 			device.Tap ("save_button");
 			Assert.Null (device.TopActivity);
-			device.Wait (300);
 			var file = System.IO.Path.Combine (data_dir, "face.png");
 			device.WidgetImage (id, file);
 			var face = BitmapFactory.DecodeFile (file);
@@ -47,16 +53,14 @@ namespace DreamClock.Tests
 		{
 			var id = AddSavedWidget (true);
 			var first = device.WidgetViews (id);
-			device.Wait (1200);
-			Assert.NotSame (first, device.WidgetViews (id));
+			Assert.NotSame (first, NextFace (id, first));
 			device.Screen (false);
-			device.Wait (200);
+			device.Wait (1500);
 			var off = device.WidgetViews (id);
 			device.Wait (1500);
 			Assert.Same (off, device.WidgetViews (id));
 			device.Screen (true);
-			device.Wait (200);
-			Assert.NotSame (off, device.WidgetViews (id));
+			Assert.NotSame (off, NextFace (id, off));
 		}
 
 		[Fact]

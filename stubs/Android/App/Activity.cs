@@ -35,6 +35,11 @@ namespace Android.App
 			return Window.DecorView.FindViewById (id);
 		}
 
+		public void StartActivityForResult (Intent intent, int requestCode)
+		{
+			Device.Current.StartActivityForResult (this, intent, requestCode);
+		}
+
 		public void SetResult (Result resultCode, Intent data)
 		{
 			result_code = resultCode;

@@ -143,6 +143,7 @@ namespace StandIn
 		internal readonly AlarmManager Alarms = new AlarmManager ();
 		Package app;
 		DreamService dream;
+		View popup;
 		int next_widget_id = 1, start_id;
 
 		public Device (string dataDir = null)
@@ -161,7 +162,9 @@ namespace StandIn
 		public IList<Intent> Intents { get; } = new List<Intent> ();
 		public Activity TopActivity => activities.LastOrDefault ();
 
-		public View TopWindow => dialogs.Count > 0 ? DialogView ((AlertDialog) dialogs.Last ()) : Window;
+		public View TopWindow => popup ?? DialogWindow ?? Window;
+
+		View DialogWindow => dialogs.Count > 0 ? DialogView ((AlertDialog) dialogs.Last ()) : null;
 
 		View Window => dream != null ? dream.window.DecorView : TopActivity?.Window.DecorView;
 
@@ -331,6 +334,7 @@ namespace StandIn
 		public Activity Start (string activity = null, bool landscape = false)
 		{
 			EndDream ();
+			popup = null;
 			foreach (var d in dialogs.ToList ())
 				d.Dismiss ();
 			foreach (var a in activities.ToList ())
@@ -358,6 +362,22 @@ namespace StandIn
 				return;
 			}
 			Launch (c, intent);
+		}
+
+		// A screen started for a result that no installed app has (Google Play's purchase screen) is left
+		// at once, as when the user backs out of it: the requester gets Canceled.
+		internal void StartActivityForResult (Activity requester, Intent intent, int requestCode)
+		{
+			StartActivity (intent);
+			if (Resolve<Activity> (intent).Count > 0)
+				return;
+			Pause (requester);
+			Looper.MainLooper.Post (() => {
+				Emit ("result: canceled " + Describe (intent));
+				Call (() => requester.OnActivityResult (requestCode, Result.Canceled, null));
+				if (activities.Contains (requester))
+					Resume (requester);
+			}, 0);
 		}
 
 		Activity Launch (Component c, Intent intent, bool newTask = false)
@@ -436,7 +456,9 @@ namespace StandIn
 
 		public void Back ()
 		{
-			if (dialogs.Count > 0)
+			if (popup != null)
+				DismissPopup (popup);
+			else if (dialogs.Count > 0)
 				dialogs.Last ().Dismiss ();
 			else if (dream != null)
 				EndDream ();
@@ -555,8 +577,14 @@ namespace StandIn
 
 		public void Wait (int millis)
 		{
+			RunUntil (() => false, millis);
+		}
+
+		// Runs the device as Wait does until done is true, for millis at most; answers done.
+		bool RunUntil (Func<bool> done, int millis)
+		{
 			long end = Now + millis;
-			for (long left = millis; left > 0; left = end - Now) {
+			for (long left = millis; left > 0 && !done (); left = end - Now) {
 				FireAlarms ();
 				Settle ();
 				left = end - Now;
@@ -565,6 +593,7 @@ namespace StandIn
 			}
 			FireAlarms ();
 			Settle ();
+			return done ();
 		}
 
 		void FireAlarms ()
@@ -585,8 +614,21 @@ namespace StandIn
 		{
 			var m = Resources.App.DisplayMetrics;
 			Window?.AttachToWindow (m.WidthPixels, m.HeightPixels);
-			if (dialogs.Count > 0)
-				TopWindow.AttachToWindow (m.WidthPixels, m.HeightPixels);
+			DialogWindow?.AttachToWindow (m.WidthPixels, m.HeightPixels);
+			popup?.AttachToWindow (m.WidthPixels, m.HeightPixels);
+		}
+
+		internal void ShowPopup (View view)
+		{
+			popup = view;
+		}
+
+		internal void DismissPopup (View view)
+		{
+			if (popup != view)
+				return;
+			popup = null;
+			view.DetachFromWindow ();
 		}
 
 		internal void ShowDialog (Dialog d)
@@ -655,19 +697,36 @@ namespace StandIn
 			return found.FirstOrDefault (Shown) ?? found.FirstOrDefault () ?? throw new ArgumentException ("no view with id " + idName);
 		}
 
+		// As a user does: wait for what slides in or out to come to rest (a few seconds at most), then act
+		// only on what is on screen and shown.
+		void Still ()
+		{
+			RunUntil (() => !All (TopWindow).Any (v => v.Sliding), 3000);
+		}
+
+		View OnScreen (string idName)
+		{
+			Still ();
+			return All (TopWindow).FirstOrDefault (v => v.Id > 0 && IdName (v.Id) == idName && Shown (v))
+				?? throw new ArgumentException ("no view with id " + idName + " on screen");
+		}
+
 		public void Tap (string idName, int child = -1)
 		{
-			var v = Find (idName);
+			var v = OnScreen (idName);
 			if (child >= 0)
-				v = ((ViewGroup) v).GetChildAt (child);
+				v = (v as ViewGroup)?.GetChildAt (child) ?? throw new ArgumentException (idName + " has no child " + child);
 			Call (() => v.PerformClick ());
 			Settle ();
 		}
 
 		public void Touch (float x, float y)
 		{
-			Settle ();
+			Still ();
+			var m = Resources.App.DisplayMetrics;
 			var v = TopWindow;
+			if (v == null || x < 0 || y < 0 || x >= m.WidthPixels || y >= m.HeightPixels)
+				throw new ArgumentException ("nothing on screen at " + x + " " + y);
 			long t = SystemClock.UptimeMillis ();
 			Call (() => v.DispatchTouchEvent (MotionEvent.Obtain (t, t, MotionEventActions.Down, x, y, 0)));
 			Call (() => v.DispatchTouchEvent (MotionEvent.Obtain (t, t + 50, MotionEventActions.Up, x, y, 0)));
@@ -676,11 +735,13 @@ namespace StandIn
 
 		public void Item (string idName, int position)
 		{
-			var v = Find (idName);
+			var v = popup is DropDown open && IdName (open.Spinner.Id) == idName ? open.List : OnScreen (idName);
 			if (v is Spinner spinner)
 				Call (() => spinner.SetSelection (position));
 			else {
 				var list = (AbsListView) v;
+				if (position < 0 || position >= list.ChildCount)
+					throw new ArgumentException (idName + " has no item " + position);
 				Call (() => list.PerformItemClick (list.GetChildAt (position), position, list.Adapter.GetItemId (position)));
 			}
 			Settle ();
@@ -688,15 +749,15 @@ namespace StandIn
 
 		public void Page (int n)
 		{
-			Settle ();
-			var pager = All (TopWindow).OfType<ViewPager> ().First ();
+			Still ();
+			var pager = All (TopWindow).OfType<ViewPager> ().FirstOrDefault (Shown) ?? throw new ArgumentException ("no options pager on screen");
 			Call (() => pager.CurrentItem = n);
 			Settle ();
 		}
 
 		public void Seek (string idName, int progress)
 		{
-			var bar = (SeekBar) Find (idName);
+			var bar = (SeekBar) OnScreen (idName);
 			Call (() => bar.SetProgressFromUser (progress));
 			Settle ();
 		}
@@ -745,8 +806,8 @@ namespace StandIn
 				var canvas = new Canvas (bitmap);
 				canvas.DrawColor (Color.Black);
 				Window?.Draw (canvas);
-				if (dialogs.Count > 0)
-					TopWindow.Draw (canvas);
+				DialogWindow?.Draw (canvas);
+				popup?.Draw (canvas);
 				using (var stream = File.Create (pngFile))
 					bitmap.Compress (Bitmap.CompressFormat.Png, 100, stream);
 			}
@@ -850,21 +911,31 @@ namespace StandIn
 				WidgetBroadcast (w, AppWidgetManager.ActionAppwidgetDisabled);
 		}
 
+		// The home screen shows a widget once its provider has given it views: reads of a widget wait for
+		// them, a few seconds at most.
+		AppWidget Faced (int id)
+		{
+			if (Widget (id) == null)
+				throw new ArgumentException ("no widget " + id);
+			if (!RunUntil (() => Widget (id)?.Views != null, 5000))
+				throw new InvalidOperationException ("widget " + id + " has no face yet");
+			return Widget (id);
+		}
+
 		public RemoteViews WidgetViews (int id)
 		{
-			return Widget (id)?.Views;
+			return Widget (id) == null ? null : Faced (id).Views;
 		}
 
 		public void WidgetImage (int id, string pngFile)
 		{
-			Settle ();
-			var uri = (Android.Net.Uri) Widget (id).Views.Find ("uri").Value;
+			var uri = (Android.Net.Uri) Faced (id).Views.Find ("uri").Value;
 			File.Copy (new ContentResolver ().OpenFileDescriptor (uri, "r").path, pngFile, true);
 		}
 
 		public void WidgetClick (int id)
 		{
-			Call (((PendingIntent) Widget (id).Views.Find ("click").Value).Send);
+			Call (((PendingIntent) Faced (id).Views.Find ("click").Value).Send);
 			Settle ();
 		}
 
@@ -888,7 +959,7 @@ namespace StandIn
 
 		public IList<string> WidgetList (int id)
 		{
-			var factory = Factory (Widget (id), out _);
+			var factory = Factory (Faced (id), out _);
 			var rows = new List<string> ();
 			int count = 0;
 			Call (() => count = factory?.Count ?? 0);
@@ -899,8 +970,10 @@ namespace StandIn
 
 		public void WidgetRow (int id, int n)
 		{
-			var w = Widget (id);
+			var w = Faced (id);
 			var factory = Factory (w, out int viewId);
+			if (factory == null || n < 0 || n >= factory.Count)
+				throw new ArgumentException ("widget " + id + " has no row " + n);
 			var fill = (Intent) factory.GetViewAt (n).Find ("fillin").Value;
 			var template = (PendingIntent) w.Views.actions.First (a => a.What == "template" && a.ViewId == viewId).Value;
 			Call (() => template.Send (fill));

@@ -1,6 +1,7 @@
 // Stand-in for the Android platform (Mono.Android): touch events, ViewConfiguration and animations (stepped to their end by the looper).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.OS;
 using Android.Views.Animations;
@@ -51,6 +52,7 @@ namespace Android.Views
 		IRunnable end_action;
 		List<Batch> running = new List<Batch> ();
 		internal ViewPropertyAnimator (View view) => this.view = view;
+		internal bool Sliding => running.Any (b => !b.Cancelled && b.Values.Keys.Any (p => p != P.Alpha));
 
 		void Set (P p, float v)
 		{

@@ -281,6 +281,7 @@ namespace Android.Views
 		}
 
 		public ViewPropertyAnimator Animate () => animator ?? (animator = new ViewPropertyAnimator (this));
+		internal bool Sliding => animator != null && animator.Sliding;
 
 		public void StartAnimation (Android.Views.Animations.Animation animation) => animation.Start (this);
 

@@ -285,6 +285,52 @@ namespace Android.Widget
 
 	public class Spinner : AbsSpinner
 	{
-		public Spinner (Context context, IAttributeSet attrs) : base (context, attrs) { }
+		public Spinner (Context context, IAttributeSet attrs) : base (context, attrs) => Clickable = true;
+
+		public override bool PerformClick ()
+		{
+			if (base.PerformClick () || Adapter == null)
+				return true;
+			StandIn.Device.Current.ShowPopup (new DropDown (this));
+			return true;
+		}
+	}
+
+	// The spinner's drop-down, a popup over the window: the adapter's GetDropDownView rows below the spinner.
+	// A row picks its item and closes it; a touch outside closes it.
+	internal class DropDown : FrameLayout
+	{
+		internal readonly Spinner Spinner;
+		internal readonly ListView List;
+
+		internal DropDown (Spinner spinner) : base (spinner.Context)
+		{
+			Spinner = spinner;
+			List = new ListView (spinner.Context, null) { Adapter = new Rows (spinner.Adapter) };
+			int x = 0, y = spinner.Height;
+			for (View v = spinner; v != null; v = v.Parent as View) {
+				x += v.Left + (int)v.TranslationX;
+				y += v.Top + (int)v.TranslationY;
+			}
+			var lp = new LayoutParams (spinner.Width, LayoutParams.WrapContent);
+			lp.SetMargins (x, y, 0, 0);
+			AddView (List, lp);
+			List.ItemClick += (sender, e) => {
+				StandIn.Device.Current.DismissPopup (this);
+				spinner.SetSelection (e.Position);
+			};
+			Click += (sender, e) => StandIn.Device.Current.DismissPopup (this);
+		}
+
+		class Rows : BaseAdapter
+		{
+			readonly ISpinnerAdapter adapter;
+
+			public Rows (ISpinnerAdapter adapter) => this.adapter = adapter;
+
+			public override int Count => adapter.Count;
+			public override long GetItemId (int position) => adapter.GetItemId (position);
+			public override View GetView (int position, View convertView, ViewGroup parent) => adapter.GetDropDownView (position, convertView, parent);
+		}
 	}
 }

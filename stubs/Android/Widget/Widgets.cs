@@ -38,6 +38,11 @@ namespace Android.Widget
 			set { text = value ?? ""; RequestLayout (); }
 		}
 
+		public float TextSize {
+			get => paint.TextSize;
+			set { paint.TextSize = value; RequestLayout (); }
+		}
+
 		public GravityFlags Gravity {
 			get => gravity < 0 ? DefaultGravity : gravity;
 			set => gravity = value;
