@@ -21,14 +21,14 @@ namespace DashClock
 		static readonly List<VisibleExtension> extensions = new List<VisibleExtension> ();
 		static Android.Net.Uri icon_uri;
 
-		public static void Publish (string title, string status, string body)
+		public static void Publish (string title, string status, string body, bool clickable = true)
 		{
 			var data = new ExtensionData {
 				status = status,
 				expanded_title = title,
 				expanded_body = body,
 				icon_uri = IconUri (),
-				click_intent = new Intent (Intent.ActionView, Android.Net.Uri.Parse ("https://example.org/" + Uri.EscapeDataString (title))),
+				click_intent = !clickable ? null : new Intent (Intent.ActionView, Android.Net.Uri.Parse ("https://example.org/" + Uri.EscapeDataString (title))),
 			};
 			var extension = new VisibleExtension (data, new ComponentName ("net.nurik.roman.dashclock", "net.nurik.roman.dashclock.extension." + title));
 			lock (extensions) {
@@ -69,11 +69,13 @@ namespace DashClock
 				switch (code) {
 				case 1:
 					data.EnforceInterface (descriptor);
+					reply.WriteNoException ();
 					lock (extensions)
 						reply.WriteTypedList (new JavaList (extensions.ToList ()));
 					return true;
 				case 2:
 					data.EnforceInterface (descriptor);
+					reply.WriteNoException ();
 					return true;
 				default:
 					return base.OnTransact (code, data, reply, flags);

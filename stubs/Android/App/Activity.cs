@@ -20,6 +20,7 @@ namespace Android.App
 		internal Result result_code = Result.Canceled;
 
 		public virtual Intent Intent { get; set; }
+		public bool IsFinishing => finishing;
 		public Window Window => window = window ?? new Window (this);
 		public FragmentManager FragmentManager => fragments = fragments ?? new FragmentManager (this);
 		public ActionBar ActionBar => action_bar = action_bar ?? new ActionBar ();
@@ -197,6 +198,7 @@ namespace Android.App
 			Device.Current.Call (f.OnDestroyView);
 			if (f.view != null)
 				((ViewGroup) f.view.Parent)?.RemoveView (f.view);
+			f.view = null;
 			f.activity = null;
 		}
 

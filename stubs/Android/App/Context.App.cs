@@ -45,12 +45,12 @@ namespace Android.Content
 
 		public virtual bool BindService (Intent service, IServiceConnection conn, Bind flags)
 		{
-			return Device.Current.BindService (service, conn);
+			return Device.Current.BindService (this, service, conn);
 		}
 
 		public virtual void UnbindService (IServiceConnection conn)
 		{
-			Device.Current.UnbindService (conn);
+			Device.Current.UnbindService (this, conn);
 		}
 
 		public virtual void SendBroadcast (Intent intent)

@@ -137,7 +137,7 @@ namespace StandIn
 		readonly Dictionary<Component, Service> services = new Dictionary<Component, Service> ();
 		readonly Dictionary<string, ContentProvider> providers = new Dictionary<string, ContentProvider> ();
 		readonly List<Tuple<Context, BroadcastReceiver, IntentFilter>> receivers = new List<Tuple<Context, BroadcastReceiver, IntentFilter>> ();
-		readonly List<Tuple<IServiceConnection, Component, Intent>> connections = new List<Tuple<IServiceConnection, Component, Intent>> ();
+		readonly List<Tuple<IServiceConnection, Component, Intent, Context>> connections = new List<Tuple<IServiceConnection, Component, Intent, Context>> ();
 		readonly Dictionary<int, AppWidget> widgets = new Dictionary<int, AppWidget> ();
 		readonly Dictionary<string, SharedPreferences> preferences = new Dictionary<string, SharedPreferences> ();
 		internal readonly AlarmManager Alarms = new AlarmManager ();
@@ -508,7 +508,7 @@ namespace StandIn
 			return c.Name;
 		}
 
-		internal bool BindService (Intent intent, IServiceConnection conn)
+		internal bool BindService (Context context, Intent intent, IServiceConnection conn)
 		{
 			var c = Resolve<Service> (intent).FirstOrDefault ();
 			if (c == null)
@@ -516,16 +516,16 @@ namespace StandIn
 			var s = ServiceFor (c);
 			IBinder binder = null;
 			Call (() => binder = s.OnBind (intent));
-			connections.Add (Tuple.Create (conn, c, intent));
+			connections.Add (Tuple.Create (conn, c, intent, context));
 			Looper.MainLooper.Post (() => Call (() => conn.OnServiceConnected (c.Name, binder)), 0);
 			return true;
 		}
 
-		internal void UnbindService (IServiceConnection conn)
+		internal void UnbindService (Context context, IServiceConnection conn)
 		{
-			var e = connections.FirstOrDefault (x => x.Item1 == conn);
+			var e = connections.FirstOrDefault (x => x.Item1 == conn && x.Item4 == context);
 			if (e == null)
-				return;
+				throw new Java.Lang.IllegalArgumentException ("Service not registered: " + conn);
 			connections.Remove (e);
 			Call (() => conn.OnServiceDisconnected (e.Item2.Name));
 			Call (() => services [e.Item2].OnUnbind (e.Item3));

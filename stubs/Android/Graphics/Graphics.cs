@@ -100,6 +100,8 @@ namespace Android.Graphics
 	[Flags]
 	public enum PaintFlags { AntiAlias = 1 }
 
+	public enum Format { Translucent = -3 }
+
 	public class Paint : Java.Lang.Object
 	{
 		public enum Align { Left }

@@ -145,8 +145,13 @@ namespace Android.OS
 				throw new Java.Lang.SecurityException ("Binder invocation to an incorrect interface");
 		}
 
+		public void WriteNoException () => WriteInt (0);
+
 		public void ReadException ()
 		{
+			int code = ReadInt ();
+			if (code != 0)
+				throw new Java.Lang.RuntimeException ("Unknown exception code: " + code + " msg " + ReadString ());
 		}
 
 		public void WriteString (string val) => items.Add (val);
@@ -196,7 +201,7 @@ namespace Android.OS
 		}
 
 		public Java.IO.FileDescriptor FileDescriptor => new Java.IO.FileDescriptor (() => System.IO.File.OpenRead (path));
-
+		public void Close () { }
 	}
 
 	[Flags]

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 
 namespace Android.OS
@@ -35,6 +36,15 @@ namespace Android.OS
 				var action = queue.Values [0];
 				queue.RemoveAt (0);
 				return action;
+			}
+		}
+
+		internal bool Remove (Action action)
+		{
+			lock (queue) {
+				var keys = queue.Where (e => e.Value.Equals (action)).Select (e => e.Key).ToList ();
+				keys.ForEach (k => queue.Remove (k));
+				return keys.Count > 0;
 			}
 		}
 

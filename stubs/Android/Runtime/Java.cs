@@ -93,6 +93,11 @@ namespace Java.Lang
 		public SecurityException (string message) : base (message) { }
 	}
 
+	public class IllegalArgumentException : RuntimeException
+	{
+		public IllegalArgumentException (string message) : base (message) { }
+	}
+
 	public class IllegalStateException : RuntimeException
 	{
 		public IllegalStateException (string message) : base (message) { }

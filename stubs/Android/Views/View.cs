@@ -147,7 +147,7 @@ namespace Android.Views
 
 		public static class MeasureSpec
 		{
-			public static int MakeMeasureSpec (int size, MeasureSpecMode mode) => unchecked (size + (int)mode);
+			public static int MakeMeasureSpec (int size, MeasureSpecMode mode) => (size & 0x3FFFFFFF) | (int)mode;
 			public static MeasureSpecMode GetMode (int measureSpec) => (MeasureSpecMode)(measureSpec & unchecked ((int)0xC0000000));
 			public static int GetSize (int measureSpec) => measureSpec & 0x3FFFFFFF;
 		}
@@ -279,6 +279,8 @@ namespace Android.Views
 			Looper.MainLooper.Post (action, delayMillis);
 			return true;
 		}
+
+		public bool RemoveCallbacks (Action action) => Looper.MainLooper.Remove (action);
 
 		public ViewPropertyAnimator Animate () => animator ?? (animator = new ViewPropertyAnimator (this));
 		internal bool Sliding => animator != null && animator.Sliding;
