@@ -118,6 +118,7 @@ namespace DreamClock
 		protected override void OnNewIntent (Intent intent)
 		{
 			base.OnNewIntent (intent);
+			Intent = intent;
 
 			CheckIfWidgetConfigurator ();
 
@@ -250,7 +251,7 @@ namespace DreamClock
 			if (IsWidgetConfigurator) {
 				if (model_saved == true) {
 					StartService (CreateServiceReloadModelIntent ());
-				} else {
+				} else if (IsFinishing) {
 
 					/*
 					 * This is a hack to make sure that widgets do not stick around

@@ -29,7 +29,7 @@ namespace DreamClock
 
 		public override int Opacity {
 			get {
-				return paint.Alpha;
+				return (int) Format.Translucent;
 			}
 		}
 

@@ -201,6 +201,12 @@ namespace DreamClock.Tests
 			device.Tap ("compute_auto_clock_colors");
 			device.Wait (1000);
 			Assert.All (Clock ().TimeColors, c => Assert.True (Colour (c).GetBrightness () > Color.Navy.GetBrightness ()));
+
+			device.SetWallpaper (Wallpaper (Color.Navy, Color.Gold, 2400));
+			device.Start ();
+			device.Tap ("compute_auto_clock_colors");
+			device.Back ();
+			device.Wait (3000);
 		}
 
 		[Fact]
@@ -215,6 +221,7 @@ namespace DreamClock.Tests
 		public void Job13_HelpLabelsHideAndStayHiddenAfterARestart ()
 		{
 			device.Start ();
+			int height = device.Find ("save_button_text").Height;
 			device.Tap ("help_button");
 			device.Wait (400);
 			Assert.Equal (0, device.Find ("save_button_text").Height);
@@ -223,7 +230,7 @@ namespace DreamClock.Tests
 			Assert.Equal (0, device.Find ("save_button_text").Height);
 			device.Tap ("help_button");
 			device.Wait (400);
-			Assert.True (device.Find ("save_button_text").Height > 0);
+			Assert.Equal (height, device.Find ("save_button_text").Height);
 		}
 
 		[Fact]

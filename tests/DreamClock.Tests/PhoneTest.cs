@@ -71,13 +71,13 @@ namespace DreamClock.Tests
 			return new Color (argb);
 		}
 
-		protected string Wallpaper (Color background, Color stripe)
+		protected string Wallpaper (Color background, Color stripe, int size = 80)
 		{
 			var file = System.IO.Path.Combine (data_dir, "wallpaper-test.png");
-			using (var bitmap = Bitmap.CreateBitmap (80, 80, Bitmap.Config.Argb8888)) {
+			using (var bitmap = Bitmap.CreateBitmap (size, size, Bitmap.Config.Argb8888)) {
 				var canvas = new Canvas (bitmap);
 				canvas.DrawColor (background);
-				canvas.DrawRect (0, 0, 80, 16, new Paint { Color = stripe });
+				canvas.DrawRect (0, 0, size, size / 5, new Paint { Color = stripe });
 				using (var stream = File.Create (file))
 					bitmap.Compress (Bitmap.CompressFormat.Png, 100, stream);
 			}

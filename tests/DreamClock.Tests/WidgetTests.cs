@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Android.Graphics;
+using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using Com.Google.Android.Apps.Dashclock.Api;
 using Com.Pelvelia.Holocolorpicker;
 using DreamClock.Local;
 using Xunit;
@@ -16,6 +18,15 @@ namespace DreamClock.Tests
 			var id = device.AddWidget (home, width, height);
 			device.Tap ("save_button");
 			return id;
+		}
+
+		// Serves the extensions it is given, as a DashClock host would.
+		class Provider : IDashClockDataProviderStub
+		{
+			readonly JavaList extensions;
+			public Provider (JavaList extensions) => this.extensions = extensions;
+			public override JavaList GetVisibleExtensionData () => extensions;
+			public override void UpdateExtensions () { }
 		}
 
 		// Runs the device until the widget shows another face than this one, ten seconds at most.
@@ -37,6 +48,15 @@ namespace DreamClock.Tests
 			device.WidgetImage (id, file);
 			var face = BitmapFactory.DecodeFile (file);
 			Assert.Contains (Enumerable.Range (0, face.Width), x => new Color (face.GetPixel (x, face.Height / 2)).A > 0);
+
+			var buying = device.AddWidget (true);
+			SelectDigits (0);
+			device.Page (2);
+			device.Item ("grid", 11);
+			device.Dialog (true);
+			Assert.DoesNotContain ("Widget not added: the clock was not saved.", device.Toasts);
+			device.Tap ("save_button");
+			Assert.NotNull (device.WidgetViews (buying));
 
 			var keyguard = device.AddWidget (false);
 			Assert.Equal (1, ((ViewFlipper) device.Find ("clock_flipper")).DisplayedChild);
@@ -64,6 +84,27 @@ namespace DreamClock.Tests
 		}
 
 		[Fact]
+		public void Job17_AFaceWithoutSecondsIsRedrawnOnlyAsTheMinuteTurns ()
+		{
+			device.Start ();
+			device.Tap ("clock_options_button");
+			device.Item ("options_list", 0);
+			device.Tap ("save_button");
+			var id = AddSavedWidget (true);
+			device.Wait (2000);
+			var face = device.WidgetViews (id);
+			int redraws = 0;
+			for (int n = 0; n < 50; n++) {
+				device.Wait (100);
+				if (device.WidgetViews (id) != face) {
+					face = device.WidgetViews (id);
+					redraws++;
+				}
+			}
+			Assert.InRange (redraws, 0, 2);
+		}
+
+		[Fact]
 		public void Job18_AClickOpensTheConfiguratorOnTheWidgetsClock ()
 		{
 			var id = AddSavedWidget (false);
@@ -83,11 +124,30 @@ namespace DreamClock.Tests
 			device.Tap ("save_button");
 			var id = AddSavedWidget (true, 294, 180);
 			Assert.Contains ("3 new", device.WidgetList (id));
-			device.WidgetRow (id, 0);
+			device.WidgetRow (id, device.WidgetList (id).IndexOf ("3 new"));
 			Assert.True (Said ("intent: android.intent.action.VIEW https://example.org/Gmail"));
 			DashClock.DashClockService.Publish ("Calendar", "Meeting", null);
 			device.Wait (200);
 			Assert.Contains ("Meeting", device.WidgetList (id));
+		}
+
+		[Fact]
+		public void Job19_RowsWithoutAClickAnAbandonedWidgetAndTheAppsOwnProviderWork ()
+		{
+			device.InstallPackage ("net.nurik.roman.dashclock", typeof (Com.Google.Android.Apps.Dashclock.WidgetClickProxyActivity).Assembly);
+			DashClock.DashClockService.Publish ("Weather", "Sunny", null, false);
+			device.Start ();
+			device.Tap ("clock_options_button");
+			device.Item ("options_list", 5);
+			device.Tap ("save_button");
+			var abandoned = device.AddWidget (true, 294, 180);
+			Assert.Contains ("Sunny", device.WidgetList (abandoned));
+			device.Back ();
+			Assert.Null (device.WidgetViews (abandoned));
+
+			var extensions = IDashClockDataProviderStub.AsInterface (new DashClock.DashClockService ().OnBind (null)).GetVisibleExtensionData ();
+			var relayed = new IDashClockDataProviderStub.Proxy (new Provider (extensions)).GetVisibleExtensionData ();
+			Assert.Equal ("Sunny", ((VisibleExtension) relayed [0]).Data ().Status ());
 		}
 
 		[Fact]

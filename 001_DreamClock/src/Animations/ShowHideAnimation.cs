@@ -17,8 +17,8 @@ namespace DreamClock.Animations
 			this.gone_when_hidden = goneWhenHidden;
 			this.view = view;
 			view.Measure(
-				View.MeasureSpec.MakeMeasureSpec(view.LayoutParameters.Width,  MeasureSpecMode.Exactly),
-	            View.MeasureSpec.MakeMeasureSpec( ViewGroup.LayoutParams.WrapContent,  MeasureSpecMode.Exactly)
+				View.MeasureSpec.MakeMeasureSpec(view.Width,  MeasureSpecMode.Exactly),
+	            View.MeasureSpec.MakeMeasureSpec(0,  MeasureSpecMode.Unspecified)
 	        );
 			
 			original_height = view.MeasuredHeight;

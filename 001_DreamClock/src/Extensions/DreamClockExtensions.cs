@@ -22,7 +22,9 @@ namespace DreamClock.Extensions
 			}
 
 			if (clock.Width == 0 || clock.Height == 0) {
-				clock.PostDelayed (endAction, 100);
+				if (endAction != null) {
+					clock.PostDelayed (endAction, 100);
+				}
 				return;
 			}
 

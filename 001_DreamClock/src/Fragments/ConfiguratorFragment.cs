@@ -400,6 +400,7 @@ namespace DreamClock.Fragments {
 
             dream_options_button.Visibility = clock_model_id == DreamClockSettings.DAYDREAM_CLOCK_MODEL_ID ? ViewStates.Visible : ViewStates.Gone;
             dream_options_button_text.Visibility = dream_options_button.Visibility;
+            dream_options_button_text.LayoutParameters.Height = style_options_button_text.LayoutParameters.Height;
             dream_options_spacer_right.Visibility = dream_options_button.Visibility;
             if (style_options_button_text.Visibility == ViewStates.Visible) {
                 dream_options_button_text.Visibility = dream_options_button.Visibility;
@@ -647,21 +648,25 @@ namespace DreamClock.Fragments {
                     var bitmap = Bitmap.CreateScaledBitmap(original_bitmap, original_bitmap.Width / 4, original_bitmap.Height / 4, false);
 
                     auto_dream_colors = DreamClockUtil.GetAutoDreamColors(bitmap, 4, progress => {
-                        View.Post(() => {
+                        rootView.Post(() => {
                             progress_overlay.ProgressBar.Progress = (int) (progress * 100);
                         });
                     });
 
                     original_bitmap.Dispose();
+                    bitmap.Dispose();
                     recompute_auto_dream_colors = false;
                 }
-                View.Post(() => {
+                rootView.Post(() => {
+                    if (Activity == null) {
+                        return;
+                    }
                     if (auto_dream_colors != null && auto_dream_colors.Count > 0) {
                         var shuffledTimeColors = new int[8];
                         var shuffledDateColors = 0;
                         var rand = new Random();
                         for (int i = 0; i < 8; i++) {
-                            shuffledTimeColors[i] = (int) auto_dream_colors[rand.Next(0, auto_dream_colors.Count - 1)];
+                            shuffledTimeColors[i] = (int) auto_dream_colors[rand.Next(0, auto_dream_colors.Count)];
                         }
                         shuffledDateColors = (int) auto_dream_colors[rand.Next(0, auto_dream_colors.Count)];
 

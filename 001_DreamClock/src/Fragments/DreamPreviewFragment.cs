@@ -88,6 +88,7 @@ namespace DreamClock.Fragments
 		{
 			is_animated = animate;
 			if (is_animated) {
+				dream_clock.Animate ().Cancel ();
 				AnimateClock ();
 			}
 		}

@@ -78,10 +78,10 @@ namespace DreamClock.Services
 					var intent = new Intent ();  
 					var clickIntent = visible_extension.Data ().ClickIntent ();
 					
-					var uri = clickIntent.ToUri(IntentUriType.Scheme);
+					var uri = clickIntent != null ? clickIntent.ToUri(IntentUriType.Scheme) : "";
 					if (uri.Contains ("com.google.android.gm")) {
 						try {
-							clickIntent = context.PackageManager.GetLaunchIntentForPackage ("com.google.android.gm");
+							clickIntent = context.PackageManager.GetLaunchIntentForPackage ("com.google.android.gm") ?? clickIntent;
 							uri = clickIntent.ToUri(IntentUriType.Scheme);
 						}
 						catch (Android.Content.PM.PackageManager.NameNotFoundException e) {
@@ -90,7 +90,9 @@ namespace DreamClock.Services
 					}
 					intent.SetData (Android.Net.Uri.Parse(uri));
 					
-					item.SetOnClickFillInIntent (Resource.Id.container, intent);
+					if (clickIntent != null) {
+						item.SetOnClickFillInIntent (Resource.Id.container, intent);
+					}
 					
 					var icon = GetIconForExtension (visible_extension);
 					
@@ -117,6 +119,7 @@ namespace DreamClock.Services
 					this.dashclock_service_conn = this.dashclock_service_conn ?? new DashClockServiceConnection ();
 					if (!dashclock_service_conn.IsConnected) {
 						var intent = new Intent ("com.google.android.apps.dashclock.action.BIND_SERVICE");
+						intent.SetPackage ("net.nurik.roman.dashclock");
 						try {
 							context.BindService (intent, dashclock_service_conn, Bind.AutoCreate);
 						} catch (Java.Lang.SecurityException e) {
@@ -146,7 +149,7 @@ namespace DreamClock.Services
 			public void OnDestroy ()
 			{
 				if (dashclock_service_conn != null) {
-					DreamApplication.Instance.UnbindService (dashclock_service_conn);
+					context.UnbindService (dashclock_service_conn);
 					dashclock_service_conn.Connected -= OnDashClockServiceConnected;		
 					dashclock_service_conn = null;
 				}

@@ -70,6 +70,9 @@ namespace DreamClock.Services
 			}
 
 			RescheduleAlarm ();
+			if (intent == null) {
+				return StartCommandResult.Sticky;
+			}
 			if (intent.Action == DREAMCLOCK_WIDGET_UPDATE_TIME_ACTION) {
 				UpdateTime ();
 			} else if (intent.Action == DREAMCLOCK_WIDGET_RELOAD_MODEL_ACTION) {
@@ -99,6 +102,7 @@ namespace DreamClock.Services
 			base.OnTaskRemoved (rootIntent);
 			if ((int) Build.VERSION.SdkInt > 18) {
 				CreateUpdateTimePendingIntent ((int) Java.Lang.JavaSystem.CurrentTimeMillis ());
+				alarm_manager = alarm_manager ?? GetSystemService (Context.AlarmService) as AlarmManager;
 				alarm_manager.Set (AlarmType.ElapsedRealtime, SystemClock.ElapsedRealtime() + 500, alarm_manager_pending_intent);
 			}
 		}
@@ -123,7 +127,7 @@ namespace DreamClock.Services
 				alarm_manager.Cancel(alarm_manager_pending_intent);
 			}
 
-			bool hasSecondHand = true;
+			bool hasSecondHand = false;
 			if ((this.home_dream_clock != null && this.home_dream_clock.DisplaySeconds) || (this.keyguard_dream_clock != null && this.keyguard_dream_clock.DisplaySeconds)) {
 				hasSecondHand = true;
 			}

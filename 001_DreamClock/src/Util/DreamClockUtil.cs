@@ -271,7 +271,11 @@ namespace DreamClock.Util
 			try {
 				ParcelFileDescriptor parcelFileDescriptor = context.ContentResolver.OpenFileDescriptor(uri, "r");
 				if (parcelFileDescriptor != null) {
-					return BitmapFactory.DecodeFileDescriptor(parcelFileDescriptor.FileDescriptor);
+					try {
+						return BitmapFactory.DecodeFileDescriptor(parcelFileDescriptor.FileDescriptor);
+					} finally {
+						parcelFileDescriptor.Close();
+					}
 				}
 			} catch (Java.IO.IOException e) {
 				Log.Error(TAG, e, "Caught exception when getting icon for uri: {0}", uri);

@@ -14,6 +14,7 @@ namespace DreamClock.Views
 		public SelectableFixedMatrix (Context context) : base (context)
 		{
 			Initialize ();
+			OnFinishInflate ();
 		}
 		
 		public SelectableFixedMatrix (Context context, IAttributeSet attrs) : base (context, attrs)

@@ -34,6 +34,7 @@ namespace DreamClock.Widgets
 		};
 
 		bool self_update = true;
+		Action self_update_tick;
 		public bool AnimateOnSelfUpdate = true;
 
 		#region Basic Overrides
@@ -592,10 +593,9 @@ namespace DreamClock.Widgets
 			UpdateDate();
 			if (SelfUpdate)
 			{
-				PostDelayed(() => 
-				{
-					UpdateTime(AnimateOnSelfUpdate);
-				}, 1000);
+				self_update_tick = self_update_tick ?? (() => UpdateTime(AnimateOnSelfUpdate));
+				RemoveCallbacks(self_update_tick);
+				PostDelayed(self_update_tick, 1000);
 			}
         }
 

@@ -54,6 +54,7 @@ namespace Com.Google.Android.Apps.Dashclock.Api
                     {
                         data.EnforceInterface(descriptor);
                         var __result = this.GetVisibleExtensionData();
+                        reply.WriteNoException();
                         reply.WriteTypedList(__result);
                         return true;
                     }
@@ -62,6 +63,7 @@ namespace Com.Google.Android.Apps.Dashclock.Api
                     {
                         data.EnforceInterface(descriptor);
                         this.UpdateExtensions();
+                        reply.WriteNoException();
                         return true;
                     }
 
