@@ -29,6 +29,16 @@ namespace DreamClock.Tests
 			public override void UpdateExtensions () { }
 		}
 
+		// DashClock installed, and its data turned on for the home-screen clock.
+		void InstallDashClockAndShowItsData ()
+		{
+			device.InstallPackage ("net.nurik.roman.dashclock", typeof (Com.Google.Android.Apps.Dashclock.WidgetClickProxyActivity).Assembly);
+			device.Start ();
+			device.Tap ("clock_options_button");
+			device.Item ("options_list", 5);
+			device.Tap ("save_button");
+		}
+
 		// Runs the device until the widget shows another face than this one, ten seconds at most.
 		RemoteViews NextFace (int id, RemoteViews face)
 		{
@@ -116,12 +126,8 @@ namespace DreamClock.Tests
 		[Fact]
 		public void Job19_DashClockRowsShowOnTheWidgetAndFollowNewData ()
 		{
-			device.InstallPackage ("net.nurik.roman.dashclock", typeof (Com.Google.Android.Apps.Dashclock.WidgetClickProxyActivity).Assembly);
+			InstallDashClockAndShowItsData ();
 			DashClock.DashClockService.Publish ("Gmail", "3 new", "From Ann");
-			device.Start ();
-			device.Tap ("clock_options_button");
-			device.Item ("options_list", 5);
-			device.Tap ("save_button");
 			var id = AddSavedWidget (true, 294, 180);
 			Assert.Contains ("3 new", device.WidgetList (id));
 			device.WidgetRow (id, device.WidgetList (id).IndexOf ("3 new"));
@@ -134,12 +140,8 @@ namespace DreamClock.Tests
 		[Fact]
 		public void Job19_RowsWithoutAClickAnAbandonedWidgetAndTheAppsOwnProviderWork ()
 		{
-			device.InstallPackage ("net.nurik.roman.dashclock", typeof (Com.Google.Android.Apps.Dashclock.WidgetClickProxyActivity).Assembly);
+			InstallDashClockAndShowItsData ();
 			DashClock.DashClockService.Publish ("Weather", "Sunny", null, false);
-			device.Start ();
-			device.Tap ("clock_options_button");
-			device.Item ("options_list", 5);
-			device.Tap ("save_button");
 			var abandoned = device.AddWidget (true, 294, 180);
 			Assert.Contains ("Sunny", device.WidgetList (abandoned));
 			device.Back ();
@@ -147,7 +149,8 @@ namespace DreamClock.Tests
 
 			var extensions = IDashClockDataProviderStub.AsInterface (new DashClock.DashClockService ().OnBind (null)).GetVisibleExtensionData ();
 			var relayed = new IDashClockDataProviderStub.Proxy (new Provider (extensions)).GetVisibleExtensionData ();
-			Assert.Equal ("Sunny", ((VisibleExtension) relayed [0]).Data ().Status ());
+			Assert.Equal (extensions.Cast<VisibleExtension> ().Select (e => e.Data ().Status ()), relayed.Cast<VisibleExtension> ().Select (e => e.Data ().Status ()));
+			Assert.Contains ("Sunny", relayed.Cast<VisibleExtension> ().Select (e => e.Data ().Status ()));
 		}
 
 		[Fact]
