@@ -294,11 +294,11 @@ namespace DreamClock.Fragments {
 
             CreateClockPresenters();
 
-            options_pager = (ViewPager) inflater.Inflate(DreamClock.Resource.Layout.view_pager_fixed_height, root_view, false).JavaCast<ViewPager>();
+            options_pager = inflater.Inflate(DreamClock.Resource.Layout.view_pager_fixed_height, root_view, false).JavaCast<ViewPager>();
             options_pager.Adapter = new OptionsPagerAdapter(this);
-            options_container = (ViewGroup) inflater.Inflate(Resource.Layout.options_card_layout, root_view, false).JavaCast<ViewGroup>();
+            options_container = inflater.Inflate(Resource.Layout.options_card_layout, root_view, false).JavaCast<ViewGroup>();
             options_container.FindViewById<TextView>(Resource.Id.subheader).Text = Resources.GetString(Resource.String.header_options);
-            dream_options_container = (ViewGroup) inflater.Inflate(Resource.Layout.options_card_layout, root_view, false).JavaCast<ViewGroup>();
+            dream_options_container = inflater.Inflate(Resource.Layout.options_card_layout, root_view, false).JavaCast<ViewGroup>();
             dream_options_container.FindViewById<TextView>(Resource.Id.subheader).Text = Resources.GetString(Resource.String.header_dream_options);
 
             style_options_button = root_view.FindViewById<View>(Resource.Id.style_options_button);
@@ -615,10 +615,10 @@ namespace DreamClock.Fragments {
             dream_options_button.Activated = false;
             clock_options_button.Activated = false;
 
-            var hooptypess = options_pager_visible;
+            var pager_was_visible = options_pager_visible;
             current_slide_in_group = null;
 
-            if (hooptypess) {
+            if (pager_was_visible) {
                 if (DeselectAllActivated != null) {
                     DeselectAllActivated(this, EventArgs.Empty);
                 }
@@ -770,7 +770,7 @@ namespace DreamClock.Fragments {
         }
 
         public void ShowEmojiPackUpsell() {
-			new AlertDialog.Builder(Activity, 3).SetTitle(Resource.String.emoji_upsell_title).SetMessage(Resource.String.emoji_upsell).SetNegativeButton(Resource.String.not_right_now, CancelEmojiUpsell).SetPositiveButton(Resource.String.take_me_away, PurchaseEmojiPack).Show();
+			new AlertDialog.Builder(Activity, AlertDialog.ThemeHoloLight).SetTitle(Resource.String.emoji_upsell_title).SetMessage(Resource.String.emoji_upsell).SetNegativeButton(Resource.String.not_right_now, CancelEmojiUpsell).SetPositiveButton(Resource.String.take_me_away, PurchaseEmojiPack).Show();
         }
 
         private void PurchaseEmojiPack(object sender, DialogClickEventArgs args) {
@@ -783,7 +783,7 @@ namespace DreamClock.Fragments {
                 Toast.MakeText(Activity, Resource.String.error_emojipack_details, ToastLength.Short).Show();
             }
         }
-        private void CancelEmojiUpsell(object IntentSender, DialogClickEventArgs args) {
+        private void CancelEmojiUpsell(object sender, DialogClickEventArgs args) {
         }
 
         public void OnSaveModelComplete(bool exit) {

@@ -39,7 +39,7 @@ namespace DreamClock.Fragments
 
 			presenter = new DreamClockConfigurationPresenter (null, dream_clock, DreamApplication.Instance.ClockSettings, 
 				                                             clock_model_id);
-			var _ = new DreamClockDreamPresenter (this, DreamApplication.Instance.ClockSettings, clock_model_id);
+			new DreamClockDreamPresenter (this, DreamApplication.Instance.ClockSettings, clock_model_id);
 
 			view.Post (delegate {
 				if (IsAdded) {

@@ -9,8 +9,8 @@ namespace DreamClock.Receivers
 {
 	// receives com.google.android.apps.dashclock.action.EXTENSIONS_CHANGED 
 	// just updates any of the DreamClockProviders attached, so put it in the receiver so we can notify the provider remotely
-	[BroadcastReceiverAttribute]
-	[IntentFilterAttribute(new [] {ExtensionsChangedReceiver.DASHCLOCK_EXTENSION_DATA_UPDATE})]
+	[BroadcastReceiver]
+	[IntentFilter(new [] {ExtensionsChangedReceiver.DASHCLOCK_EXTENSION_DATA_UPDATE})]
 	public class ExtensionsChangedReceiver : BroadcastReceiver
 	{		
 		public const string DASHCLOCK_EXTENSION_DATA_UPDATE = "com.google.android.apps.dashclock.action.EXTENSIONS_CHANGED";

@@ -45,7 +45,7 @@ namespace DreamClock.Services
 			
 			public long GetItemId (int position)
 			{
-				return (long)position;
+				return position;
 			}
 
 			public bool HasStableIds {
@@ -85,7 +85,7 @@ namespace DreamClock.Services
 							uri = clickIntent.ToUri(IntentUriType.Scheme);
 						}
 						catch (Android.Content.PM.PackageManager.NameNotFoundException e) {
-							Log.Warn (TAG, (Java.Lang.Throwable)e, "No package com.google.android.gm found! Using intent as delivered.");							
+							Log.Warn (TAG, e, "No package com.google.android.gm found! Using intent as delivered.");							
 						}
 					}
 					intent.SetData (Android.Net.Uri.Parse(uri));
@@ -123,7 +123,7 @@ namespace DreamClock.Services
 						try {
 							context.BindService (intent, dashclock_service_conn, Bind.AutoCreate);
 						} catch (Java.Lang.SecurityException e) {
-							Log.Error (TAG, (Java.Lang.Throwable)e, "Failed to bind to DashClockService");
+							Log.Error (TAG, e, "Failed to bind to DashClockService");
 							Toast.MakeText (context, Resource.String.could_not_connect_widget_message, ToastLength.Long).Show ();
 						}
 					}

@@ -6,7 +6,6 @@ using Android.Content;
 using Android.OS;
 using Android.Support.V4.Content;
 using Android.Views;
-using Android.Appwidget;
 using Android.Widget;
 using DreamClock.Presenters;
 using Android.Graphics;
@@ -60,7 +59,7 @@ namespace DreamClock.Services
 				this.cancelled_widget_ids = (DreamApplication.Instance.ClockSettings as DreamClockSettings).CancelledWidgetIds;
 			}
 
-			int[] ids = GetAppWdgetIds ();
+			int[] ids = GetAppWidgetIds ();
 			if (ids == null || ids.Length == 0) {
 				return StartCommandResult.Sticky;
 			}
@@ -100,7 +99,7 @@ namespace DreamClock.Services
 
 		public override void OnTaskRemoved (Intent rootIntent) {
 			base.OnTaskRemoved (rootIntent);
-			if ((int) Build.VERSION.SdkInt > 18) {
+			if (Build.VERSION.SdkInt > BuildVersionCodes.JellyBeanMr2) {
 				CreateUpdateTimePendingIntent ((int) Java.Lang.JavaSystem.CurrentTimeMillis ());
 				alarm_manager = alarm_manager ?? GetSystemService (Context.AlarmService) as AlarmManager;
 				alarm_manager.Set (AlarmType.ElapsedRealtime, SystemClock.ElapsedRealtime() + 500, alarm_manager_pending_intent);
@@ -165,7 +164,7 @@ namespace DreamClock.Services
 			return null;
 		}
 
-		private int[] GetAppWdgetIds() {
+		private int[] GetAppWidgetIds() {
 			var appWidgetManager = AppWidgetManager.GetInstance (this);
 			var appWidgetIds = appWidgetManager.GetAppWidgetIds (new ComponentName(this, Java.Lang.Class.FromType(typeof(DreamClockWidgetProvider))));
 
@@ -179,7 +178,7 @@ namespace DreamClock.Services
 		}
 
 		private void UpdateDashClockData() {
-			int[] ids = GetAppWdgetIds ();
+			int[] ids = GetAppWidgetIds ();
 			if (ids != null && ids.Length > 0) {
 				var appWidgetManager = AppWidgetManager.GetInstance (this);
 				appWidgetManager.NotifyAppWidgetViewDataChanged (ids, Resource.Id.dashclock_data);
@@ -188,7 +187,7 @@ namespace DreamClock.Services
 
 		private void UpdateTime() {
 			var appWidgetManager = AppWidgetManager.GetInstance (this);
-			int[] appWidgetIds = GetAppWdgetIds ();
+			int[] appWidgetIds = GetAppWidgetIds ();
 			foreach (int widgetId in appWidgetIds) {
 				if (DreamClockUtil.IsWidgetOnHomeScreen(this, widgetId)) {
 					CreateWidgetRemoteViews (true, widgetId, (RemoteViews rv) => {
@@ -238,10 +237,8 @@ namespace DreamClock.Services
 					// Update the time in the view
 					dreamClock.UpdateTime(false);
 
-					unchecked {
-						// Re-Measure
-						dreamClock.Measure (View.MeasureSpec.MakeMeasureSpec (width, Android.Views.MeasureSpecMode.AtMost), View.MeasureSpec.MakeMeasureSpec (height, Android.Views.MeasureSpecMode.AtMost));
-					}
+					// Re-Measure
+					dreamClock.Measure (View.MeasureSpec.MakeMeasureSpec (width, Android.Views.MeasureSpecMode.AtMost), View.MeasureSpec.MakeMeasureSpec (height, Android.Views.MeasureSpecMode.AtMost));
 					dreamClock.Layout (0, 0, dreamClock.MeasuredWidth, dreamClock.MeasuredHeight);
 
 					this.last_width = dreamClock.Width;

@@ -93,10 +93,10 @@ namespace DreamClock.Util
 
 		public static double ComputeColorDistance(Color c1, Color c2)
 		{	
-			double rBarT = Math.Pow (c1.R - c2.R, 2);
-			double rBarG = Math.Pow (c1.G - c2.G, 2);
-			double rBarB = Math.Pow (c1.B - c2.B, 2);
-			return Math.Sqrt (rBarT + rBarG + rBarB);
+			double redTerm = Math.Pow (c1.R - c2.R, 2);
+			double greenTerm = Math.Pow (c1.G - c2.G, 2);
+			double blueTerm = Math.Pow (c1.B - c2.B, 2);
+			return Math.Sqrt (redTerm + greenTerm + blueTerm);
 		}
 
 		private static int GetResourceForShape(CellShape shape)
@@ -165,8 +165,8 @@ namespace DreamClock.Util
 
 		public static Bundle GetWidgetOptions (Context context, int widgetId)
 		{
-			AppWidgetManager awWidgetManager = AppWidgetManager.GetInstance (context);
-			return awWidgetManager.GetAppWidgetOptions (widgetId);
+			AppWidgetManager appWidgetManager = AppWidgetManager.GetInstance (context);
+			return appWidgetManager.GetAppWidgetOptions (widgetId);
 		}
 
 		public static bool IsWidgetOnHomeScreen (Context context, int widgetId)
@@ -204,8 +204,8 @@ namespace DreamClock.Util
 
 		public static int[] GetCurrentWidgetSizeInCells (Context context, int widgetId)
 		{
-			AppWidgetManager awWidgetManager = AppWidgetManager.GetInstance (context);
-			Bundle options = awWidgetManager.GetAppWidgetOptions (widgetId);
+			AppWidgetManager appWidgetManager = AppWidgetManager.GetInstance (context);
+			Bundle options = appWidgetManager.GetAppWidgetOptions (widgetId);
 			int width = options.GetInt (AppWidgetManager.OptionAppwidgetMinWidth, 0);
 			int height = options.GetInt (AppWidgetManager.OptionAppwidgetMinHeight, 0);
 			int numRows = (height + 30) / 70;

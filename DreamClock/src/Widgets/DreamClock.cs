@@ -457,9 +457,9 @@ namespace DreamClock.Widgets
         void Initialize(IAttributeSet attrs)
         {
             LayoutTransition = new LayoutTransition();
-			hour_cell_size = minute_cell_size = second_cell_size = Resources.GetDimensionPixelSize (2131099663);
+			hour_cell_size = minute_cell_size = second_cell_size = Resources.GetDimensionPixelSize (Resource.Dimension.dreamclock_default_cell_size);
 			Orientation = Android.Widget.Orientation.Vertical;
-            Inflate(Context, 2130903048, this);
+            Inflate(Context, Resource.Layout.dream_clock, this);
 
 			if (attrs != null)
 			{
@@ -481,7 +481,7 @@ namespace DreamClock.Widgets
 				TimeAnimations = new GlyphAnimationType[]{ GlyphAnimationType.Morph, GlyphAnimationType.Morph, GlyphAnimationType.Morph, 
 					GlyphAnimationType.Morph, GlyphAnimationType.Morph, GlyphAnimationType.Morph, GlyphAnimationType.Morph, GlyphAnimationType.Morph };
 
-				DateSize = Resources.GetDimensionPixelSize (2131099665);
+				DateSize = Resources.GetDimensionPixelSize (Resource.Dimension.min_cell_size);
 				DateColor = (int)Color.Argb (255, 0, 255, 0);
 
                 if (SelfUpdate)
@@ -493,25 +493,25 @@ namespace DreamClock.Widgets
 
         void InitializeAttributes(IAttributeSet attrs)
 		{
-			hour_cell_size = Resources.GetDimensionPixelSize(2131099663);
+			hour_cell_size = Resources.GetDimensionPixelSize(Resource.Dimension.dreamclock_default_cell_size);
 			minute_cell_size = second_cell_size = hour_cell_size;
 			var a = Resources.ObtainAttributes(attrs, Resource.Styleable.DreamClock);
-			cell_layout_resource = a.GetResourceId(1, cell_layout_resource);
-            cell_color = a.GetColor(0, (int)cell_color);
-            cell_drawable = a.GetResourceId(2, cell_drawable);
-            display_colons = a.GetBoolean(4, display_colons);
-            display_seconds = a.GetBoolean(3, display_seconds);
-            blink_colon = a.GetBoolean(5, blink_colon);
-			hour_cell_size = a.GetDimensionPixelSize(6, hour_cell_size);
-			minute_cell_size = a.GetDimensionPixelSize(7, minute_cell_size);
-			second_cell_size = a.GetDimensionPixelSize(8, second_cell_size);
+			cell_layout_resource = a.GetResourceId(Resource.Styleable.DreamClock_digitCellLayout, cell_layout_resource);
+            cell_color = a.GetColor(Resource.Styleable.DreamClock_digitCellColor, (int)cell_color);
+            cell_drawable = a.GetResourceId(Resource.Styleable.DreamClock_digitCellDrawable, cell_drawable);
+            display_colons = a.GetBoolean(Resource.Styleable.DreamClock_displayColons, display_colons);
+            display_seconds = a.GetBoolean(Resource.Styleable.DreamClock_displaySeconds, display_seconds);
+            blink_colon = a.GetBoolean(Resource.Styleable.DreamClock_blinkColon, blink_colon);
+			hour_cell_size = a.GetDimensionPixelSize(Resource.Styleable.DreamClock_hourCellSize, hour_cell_size);
+			minute_cell_size = a.GetDimensionPixelSize(Resource.Styleable.DreamClock_minuteCellSize, minute_cell_size);
+			second_cell_size = a.GetDimensionPixelSize(Resource.Styleable.DreamClock_secondCellSize, second_cell_size);
 			a.Recycle();
 		}
 
         void InitializeChildren()
         {
-			time_container = FindViewById<ViewGroup>(2131492902);
-			date_container = FindViewById<ViewGroup>(2131492901);
+			time_container = FindViewById<ViewGroup>(Resource.Id.time_container);
+			date_container = FindViewById<ViewGroup>(Resource.Id.date_container);
 			PopulateDigitList(time_container, time_digits, colons);
 			PopulateDigitList(date_container, date_digits, slashes);
 			slashes[0].GetMatrixView<GlyphMatrixView>().SetGlyphDefinition(non_digit_definitions["/"], 3, 5, GlyphAnimationType.None);

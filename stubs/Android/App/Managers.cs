@@ -137,6 +137,8 @@ namespace Android.App
 
 	public class AlertDialog : Dialog
 	{
+		public const int ThemeHoloLight = 3;
+
 		internal string title, message;
 		internal readonly string [] buttons = new string [2];
 		internal readonly EventHandler<DialogClickEventArgs> [] handlers = new EventHandler<DialogClickEventArgs> [2];

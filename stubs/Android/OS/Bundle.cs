@@ -42,6 +42,7 @@ namespace Android.OS
 
 	public enum BuildVersionCodes
 	{
+		JellyBeanMr2 = 18,
 		Kitkat = 19,
 	}
 
